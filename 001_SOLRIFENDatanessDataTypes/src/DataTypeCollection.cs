@@ -27,7 +27,7 @@ namespace SOLRIFEN.Dataness.DataTypes
       return this.FirstOrDefault(dt=>dt.TemplateName.Equals(datatype,StringComparison.OrdinalIgnoreCase));
     }
 
-    public string? GetTypeNameFromTemplateName (string templateType, bool isNullable)
+    public string? GetTypeNameFromTemplateName (string templateType, bool isNullable = false)
     {
       bool isArray = false;
       // Only one trailing "[]" is stripped, so "int[][]" looks up "int[]" and finds nothing unless

@@ -57,28 +57,28 @@ namespace SOLRIFEN.Dataness.Templates.CSharp
             string foldername = null;
             switch (template.Type)
             {
-                case TemplateType.Classes:
+                case TemplateType.Class:
                     foldername = "Classes";
                     break;
-                case TemplateType.Methods:
+                case TemplateType.Method:
                     foldername = "Methods";
                     break;
-                case TemplateType.Properties:
+                case TemplateType.Property:
                     foldername = "Properties";
                     break;
                 case TemplateType.General:
                     foldername = "General";
                     break;
-                case TemplateType.Database:
+                case TemplateType.DB:
                     foldername = "DB";
                     break;
                 case TemplateType.Interface:
                     foldername = "Interfaces";
                     break;
-                case TemplateType.Enums:
+                case TemplateType.Enum:
                     foldername = "Enums";
                     break;
-                case TemplateType.Partials:
+                case TemplateType.Partial:
                     foldername = "Partials";
                     break;
                 default:

@@ -40,13 +40,13 @@ namespace SOLRIFEN.Dataness.Writers.CSharp
         /// The layer picks the base namespace from the matching project file; any other layer
         /// throws before the relative part is built.
         /// </summary>
-        public string GetFullNamespaceForEntity(ApplicationLayer layer, EntityType type, string entityNamespace, string[]? prepend = null, string[]? append = null)
+        public string GetFullNamespaceForEntity(ApplicationLayer layer, EntityType type, string entityNamespace, string[]? prepend = null, params string[]? @namespace)
         {
             List<string> parts = new List<string>();
 
             switch (layer)
             {
-                case ApplicationLayer.DataAccess:
+                case ApplicationLayer.Dataaccess:
                     parts.Add(BaseDataaccessNamespace);
                     break;
                 case ApplicationLayer.BusinessLogic:
@@ -56,7 +56,7 @@ namespace SOLRIFEN.Dataness.Writers.CSharp
                     throw new ArgumentException($"Unhandled ApplicationLayer {layer}");
             }
 
-            parts.Add(GetRelativeNamespaceForEntity(type, entityNamespace, prepend, append));
+            parts.Add(GetRelativeNamespaceForEntity(type, entityNamespace, prepend, @namespace));
 
             return FormatNamespace(parts.ToArray());
         }
@@ -65,7 +65,7 @@ namespace SOLRIFEN.Dataness.Writers.CSharp
         /// Parts are ordered prepend, entity namespace, pluralized entity type, append; for example
         /// entity namespace "Sales" and type Order give "Sales.Orders".
         /// </summary>
-        public string GetRelativeNamespaceForEntity(EntityType type, string entityNamespace, string[]? prepend = null, string[]? append = null)
+        public string GetRelativeNamespaceForEntity(EntityType type, string entityNamespace, string[]? prepend = null, params string[]? @namespace)
         {
             List<string> parts = new List<string>();
 
@@ -79,9 +79,9 @@ namespace SOLRIFEN.Dataness.Writers.CSharp
             // The enum name is pluralized so that folders and namespaces group entities by type.
             parts.Add(PluralizationProvider.Pluralize(type.ToString()));
 
-            if (append != null)
+            if (@namespace != null)
             {
-                parts.AddRange(append);
+                parts.AddRange(@namespace);
             }
 
             return FormatNamespace(parts.ToArray());
@@ -107,7 +107,7 @@ namespace SOLRIFEN.Dataness.Writers.CSharp
         /// </summary>
         public IEnumerable<string> GetIncludedNamespacesForTemplate(Template template)
         {
-            if (template == Template.DataAccessLayerBuilder)
+            if (template == Template.DA_BaseEntityRepository)
             {
                 yield return "System.Data";
             }

@@ -38,7 +38,7 @@ namespace SOLRIFEN.Dataness.Writers.CSharp
             if (!output.Exists || file.OverrideExisting)
             {
                 // Existence is checked before writing, so the result tells new from overwritten.
-                result = output.Exists ? WriteResult.Overriden : WriteResult.NewFile;
+                result = output.Exists ? WriteResult.Overridden : WriteResult.Created;
                 File.WriteAllText(output.FullName, file.FileContent);
             }
 
@@ -73,7 +73,7 @@ namespace SOLRIFEN.Dataness.Writers.CSharp
         {
             switch (file.Layer)
             {
-                case Common.Enums.ApplicationLayer.DataAccess:
+                case Common.Enums.ApplicationLayer.Dataaccess:
                     return ProjectFiles.DataAccessProjectFile;
                 case Common.Enums.ApplicationLayer.BusinessLogic:
                     return ProjectFiles.BusinessLogicProjectFile;

@@ -204,7 +204,7 @@ public partial class MainWindow : Window
     /// </summary>
     private ColumnFormatter? GetColumnFormatter(SOLRIFEN.Utils.CasingStyleConverter.Casing? casing)
     {
-        if (casing != null && casing != CasingStyleConverter.Casing.None)
+        if (casing != null && casing != CasingStyleConverter.Casing.Unchanged)
             return new ColumnFormatter(casing.Value);
         return null;
     }

@@ -28,10 +28,10 @@ namespace SOLRIFEN.Dataness.Writers.Implementation
         /// "Base" segment used for base classes.
         /// </summary>
         string GetFullNamespaceForEntity(ApplicationLayer layer, EntityType type,
-            string entityNamespace, string[]? prepend = null, string[]? append = null);
+            string entityNamespace, string[]? prepend = null, params string[]? @namespace);
 
         string GetRelativeNamespaceForEntity(EntityType type, string entityNamespace,
-            string[]? prepend = null, string[]? append = null);
+            string[]? prepend = null, params string[]? @namespace);
 
         string BaseDataaccessNamespace { get; }
         string BaseBusinessLogicNamespace { get; }

@@ -1,4 +1,5 @@
 using SOLRIFEN.Dataness.Common.Enums;
+using SOLRIFEN.Dataness.DataTypes;
 using SOLRIFEN.Dataness.Readers.Database;
 using SOLRIFEN.Dataness.Readers.Database.Schema;
 using SOLRIFEN.Dataness.Readers.Xml.Files;
@@ -272,7 +273,7 @@ public abstract class EntityFileTemplate : FileTemplate
 
         switch (layer)
         {
-            case ApplicationLayer.DataAccess:
+            case ApplicationLayer.Dataaccess:
                 // This relies on a column with that business-logic type existing; the first match
                 // is used.
                 var col =

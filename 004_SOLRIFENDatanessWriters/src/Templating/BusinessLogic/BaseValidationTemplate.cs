@@ -27,11 +27,11 @@ public class BaseValidationTemplate : FileTemplate
     /// </summary>
     public override IEnumerable<OutputFile> Generate(ICodeWriter writer, ICodeGenerator codeGenerator, IPathResolver pathResolver)
     {
-        yield return GetOutputFile(Template.ColumnValidationError, "ColumnValidationError", codeGenerator, pathResolver);
-        yield return GetOutputFile(Template.ValidationRules, "ValidationRules", codeGenerator, pathResolver);
-        yield return GetOutputFile(Template.Validator, "Validator", codeGenerator, pathResolver);
-        yield return GetOutputFile(Template.IValidator, "IValidator", codeGenerator, pathResolver);
-        yield return GetOutputFile(Template.ValidationException, "ValidationException", codeGenerator, pathResolver);
+        yield return GetOutputFile(Template.BL_ColumnValidationError, "ColumnValidationError", codeGenerator, pathResolver);
+        yield return GetOutputFile(Template.BL_ValidationRules, "ValidationRules", codeGenerator, pathResolver);
+        yield return GetOutputFile(Template.BL_Validator, "Validator", codeGenerator, pathResolver);
+        yield return GetOutputFile(Template.BL_IValidator, "IValidator", codeGenerator, pathResolver);
+        yield return GetOutputFile(Template.BL_ValidationException, "ValidationException", codeGenerator, pathResolver);
     }
 
     /// <summary>

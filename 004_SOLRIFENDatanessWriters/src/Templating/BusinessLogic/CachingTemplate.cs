@@ -36,38 +36,38 @@ public class CachingTemplate : FileTemplate
 
     private OutputFile GetICacheOutputFile(ICodeGenerator codeGenerator, IPathResolver pathResolver)
     {
-        var content = GetTemplateContent(Template.ICache);
+        var content = GetTemplateContent(Template.BL_Interfaces_ICache);
         return new OutputFile("ICache", GetBaseRelativePath(codeGenerator.NamespaceProvider, pathResolver), content, true, ApplicationLayer.BusinessLogic);
     }
 
     private OutputFile GetCacheWrapperOutputFile(ICodeGenerator codeGenerator, IPathResolver pathResolver)
     {
-        var content = GetTemplateContent(Template.CacheWrapper);
+        var content = GetTemplateContent(Template.BL_CacheWrapper);
         // This is the only caching file that uses the non-base path and the false flag.
         return new OutputFile("CacheWrapper", GetRelativePath(codeGenerator.NamespaceProvider, pathResolver), content, false, ApplicationLayer.BusinessLogic);
     }
 
     private OutputFile GetCacheKeyOutputFile(ICodeGenerator codeGenerator, IPathResolver pathResolver)
     {
-        var content = GetTemplateContent(Template.CacheKey);
+        var content = GetTemplateContent(Template.BL_CacheKey);
         return new OutputFile("CacheKey", GetBaseRelativePath(codeGenerator.NamespaceProvider, pathResolver), content, true, ApplicationLayer.BusinessLogic);
     }
 
     private OutputFile GetCacheKeyStorageOutputFile(ICodeGenerator codeGenerator, IPathResolver pathResolver)
     {
-        var content = GetTemplateContent(Template.CacheKeyStorage);
+        var content = GetTemplateContent(Template.BL_CacheKeyStorage);
         return new OutputFile("CacheKeyStorage", GetBaseRelativePath(codeGenerator.NamespaceProvider, pathResolver), content, true, ApplicationLayer.BusinessLogic);
     }
 
     private OutputFile GetCacheImplementationOutputFile(ICodeGenerator codeGenerator, IPathResolver pathResolver)
     {
-        var content = GetTemplateContent(Template.CacheImplementation);
+        var content = GetTemplateContent(Template.BL_CacheImplementation);
         return new OutputFile("CacheImplementation", GetBaseRelativePath(codeGenerator.NamespaceProvider, pathResolver), content, true, ApplicationLayer.BusinessLogic);
     }
 
     private OutputFile GetCacheExpirationTypeOutputFile(ICodeGenerator codeGenerator, IPathResolver pathResolver)
     {
-        var content = GetTemplateContent(Template.CacheExpirationType);
+        var content = GetTemplateContent(Template.BL_CacheExpirationType);
         return new OutputFile("CacheExpirationType", GetBaseRelativePath(codeGenerator.NamespaceProvider, pathResolver), content, true, ApplicationLayer.BusinessLogic);
     }
 

@@ -49,7 +49,7 @@ namespace SOLRIFEN.Dataness.Writers.Templating.BusinessLogic
 		{
 			// The file body comes from the template; METHODS, AUTOGENMSG and INCLUDES are filled
 			// through GetValueForVariable while it is rendered.
-			CodeBuilder content = GetTemplateContent(Template.CollectionExtensions);
+			CodeBuilder content = GetTemplateContent(Template.BL_ItemCollectionExtensions);
 			return new OutputFile("ItemCollectionExtensions", GetBaseRelativePath(codeGenerator.NamespaceProvider, pathResolver), content, true, ApplicationLayer.BusinessLogic);
 		}
 		private string GetMethods()
@@ -63,7 +63,7 @@ namespace SOLRIFEN.Dataness.Writers.Templating.BusinessLogic
 				});
 				// Each entity gets its own value provider, so ENTITY_NAME_SINGULAR is bound to
 				// that entity for one method block only.
-				methods.AppendLine(GetTemplateContent(Template.CollectionExtensions_Method, methodProvider).ToString());
+				methods.AppendLine(GetTemplateContent(Template.BL_ItemCollectionExtensions_Method, methodProvider).ToString());
 				methods.AppendLine();
 			}
 			// TrimEnd drops the blank line after the last block. With no entities the result is an

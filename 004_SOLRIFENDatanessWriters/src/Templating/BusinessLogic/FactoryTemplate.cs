@@ -28,12 +28,12 @@ namespace SOLRIFEN.Dataness.Writers.Templating.BusinessLogic
 		/// <summary>
 		/// The base class template.
 		/// </summary>
-		protected override Template BaseClassTemplate => Template.BaseFactory;
+		protected override Template BaseClassTemplate => Template.BL_BaseEntityFactory;
 
 		/// <summary>
 		/// The class template.
 		/// </summary>
-		protected override Template ClassTemplate => Template.Factory;
+		protected override Template ClassTemplate => Template.BL_EntityFactory;
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="FactoryTemplate"/> class.

@@ -25,16 +25,16 @@ namespace SOLRIFEN.Dataness.Writers.Templating.BusinessLogic
 			// Both paths are worked out once and shared by every file below.
 			string basePath = GetBaseRelativePath(_nsp, pathResolver);
 			string algorithmPath = GetAlgorithmsRelativePath(_nsp, pathResolver);
-			yield return new OutputFile("IHashingAlgorithm", basePath, GetTemplateContent(Template.HashingInterface), true, ApplicationLayer.BusinessLogic);
-			yield return new OutputFile("HashingProvider", basePath, GetTemplateContent(Template.HashingProvider), true, ApplicationLayer.BusinessLogic);
+			yield return new OutputFile("IHashingAlgorithm", basePath, GetTemplateContent(Template.BL_Interfaces_IHashingAlgorithm), true, ApplicationLayer.BusinessLogic);
+			yield return new OutputFile("HashingProvider", basePath, GetTemplateContent(Template.BL_HashingProvider), true, ApplicationLayer.BusinessLogic);
 			// The base class and the concrete algorithms go in the Algorithms sub-folder; the
 			// interface and provider stay in the Hashing folder.
-			yield return new OutputFile("BaseCryptographyHashingAlgorithm", algorithmPath, GetTemplateContent(Template.HashingCryptoAlgorithMBase), true, ApplicationLayer.BusinessLogic);
-			yield return new OutputFile("MD5HashingAlgorithm", algorithmPath, GetTemplateContent(Template.HashingAlgorithmMD5), true, ApplicationLayer.BusinessLogic);
-			yield return new OutputFile("SHA1HashingAlgorithm", algorithmPath, GetTemplateContent(Template.HashingAlgorithmSHA1), true, ApplicationLayer.BusinessLogic);
-			yield return new OutputFile("SHA256HashingAlgorithm", algorithmPath, GetTemplateContent(Template.HashingAlgorithmSHA256), true, ApplicationLayer.BusinessLogic);
-			yield return new OutputFile("SHA384HashingAlgorithm", algorithmPath, GetTemplateContent(Template.HashingAlgorithmSHA384), true, ApplicationLayer.BusinessLogic);
-			yield return new OutputFile("SHA512HashingAlgorithm", algorithmPath, GetTemplateContent(Template.HashingAlgorithmSHA512), true, ApplicationLayer.BusinessLogic);
+			yield return new OutputFile("BaseCryptographyHashingAlgorithm", algorithmPath, GetTemplateContent(Template.BL_HashingProvider_Base), true, ApplicationLayer.BusinessLogic);
+			yield return new OutputFile("MD5HashingAlgorithm", algorithmPath, GetTemplateContent(Template.BL_HashingProvider_MD5), true, ApplicationLayer.BusinessLogic);
+			yield return new OutputFile("SHA1HashingAlgorithm", algorithmPath, GetTemplateContent(Template.BL_HashingProvider_SHA1), true, ApplicationLayer.BusinessLogic);
+			yield return new OutputFile("SHA256HashingAlgorithm", algorithmPath, GetTemplateContent(Template.BL_HashingProvider_SHA256), true, ApplicationLayer.BusinessLogic);
+			yield return new OutputFile("SHA384HashingAlgorithm", algorithmPath, GetTemplateContent(Template.BL_HashingProvider_SHA384), true, ApplicationLayer.BusinessLogic);
+			yield return new OutputFile("SHA512HashingAlgorithm", algorithmPath, GetTemplateContent(Template.BL_HashingProvider_SHA512), true, ApplicationLayer.BusinessLogic);
 		}
 
 		public override object? GetValueForVariable(Template template, string key)

@@ -50,12 +50,12 @@ namespace SOLRIFEN.Dataness.Writers.Templating.BusinessLogic
 		/// <summary>
 		/// The base class template.
 		/// </summary>
-		protected override Template BaseClassTemplate => Template.BaseItemCollection;
+		protected override Template BaseClassTemplate => Template.BL_BaseEntityItemCollection;
 
 		/// <summary>
 		/// The class template.
 		/// </summary>
-		protected override Template ClassTemplate => Template.ItemCollection;
+		protected override Template ClassTemplate => Template.BL_EntityItemCollection;
 
 		/// <summary>
 		/// The GetBaseClassReferences.

@@ -55,12 +55,12 @@ namespace SOLRIFEN.Dataness.Writers.Templating.BusinessLogic
 		/// <summary>
 		/// The base class template.
 		/// </summary>
-		protected override Template BaseClassTemplate => Template.BaseItem;
+		protected override Template BaseClassTemplate => Template.BL_BaseEntityItem;
 
 		/// <summary>
 		/// The class template.
 		/// </summary>
-		protected override Template ClassTemplate => Template.Item;
+		protected override Template ClassTemplate => Template.BL_EntityItem;
 
 		/// <summary>
 		/// The GetBaseClassReferences.
@@ -115,12 +115,12 @@ namespace SOLRIFEN.Dataness.Writers.Templating.BusinessLogic
 				return string.Empty;
 			}
 
-			return GetTemplateContent(Template.PropertyIsLoaded).ToString();
+			return GetTemplateContent(Template.BL_BaseEntityItem_IsLoaded).ToString();
 		}
 
 		private OutputFile GetReadOnlyInterfaceFile(ICodeGenerator generator, IPathResolver pathResolver)
 		{
-			CodeBuilder content = GetTemplateContent(Template.ReadOnlyInterface);
+			CodeBuilder content = GetTemplateContent(Template.BL_Interfaces_Item_Readonly);
 			string readOnlyInterfaceRelativePath = GetReadOnlyInterfaceRelativePath(generator.NamespaceProvider, pathResolver);
 			// The interface is named I + singular name + ReadOnly; for entity Order this is
 			// IOrderReadOnly. The relative namespace is turned into a path here as well as inside
@@ -158,26 +158,26 @@ namespace SOLRIFEN.Dataness.Writers.Templating.BusinessLogic
 					// A column counts as mapped when its business-logic type name differs from its
 					// data-access type name, so a conversion template is chosen.
 					bool isTypeMapped = column.BusinessLogicTypeName != column.DataAccessTypeName;
-					Template propertyTemplate = Template.PropertyBase;
+					Template propertyTemplate = Template.BL_BaseEntityItem_Property;
 					// Priority order: a view overrides everything; then primary key; then hashing;
 					// then type mapping; otherwise the plain property template. A hashed primary
 					// key therefore gets the primary-key template, with no hashing.
 					if (Entity.IsView)
 					{
-						propertyTemplate = isTypeMapped ? Template.ResultPropertyMapped : Template.ResultProperty;
+						propertyTemplate = isTypeMapped ? Template.BL_BaseEntityItem_Property_ForView_WithCast : Template.BL_BaseEntityItem_Property_ForView;
 					}
 					else if (column.IsPrimaryKey)
 					{
-						propertyTemplate = Template.PrimaryKey;
+						propertyTemplate = Template.BL_BaseEntityItem_Property_PrimaryKey;
 					}
 					else if (!string.IsNullOrWhiteSpace(column.HashingKey))
 					{
 						// A salt column switches the hashed property to the salted template.
-						propertyTemplate = string.IsNullOrWhiteSpace(column.SaltColumnName) ? Template.PropertyHashed : Template.PropertyHashedSalt;
+						propertyTemplate = string.IsNullOrWhiteSpace(column.SaltColumnName) ? Template.BL_BaseEntityItem_Property_Hashed : Template.BL_BaseEntityItem_Property_HashedWithSalt;
 					}
 					else if (isTypeMapped)
 					{
-						propertyTemplate = Template.PropertyMapped;
+						propertyTemplate = Template.BL_BaseEntityItem_Property_WithCast;
 					}
 					
 					string propertyString = GetTemplateContent
@@ -209,7 +209,7 @@ namespace SOLRIFEN.Dataness.Writers.Templating.BusinessLogic
 					{
 						// The verify overload must match the salted or unsalted choice made for
 						// the property itself.
-						Template verifyHashTemplate = string.IsNullOrWhiteSpace(column.SaltColumnName) ? Template.PropertyHashedHasCorrectHashOverload : Template.PropertyHashedSaltHasCorrectHashOverload;
+						Template verifyHashTemplate = string.IsNullOrWhiteSpace(column.SaltColumnName) ? Template.BL_BaseEntityItem_ValidateHashed : Template.BL_BaseEntityItem_ValidateHashedWithSalt;
 						string verifyHashed = GetTemplateContent
 						(verifyHashTemplate,
 						new TemplateValueProvider
@@ -248,7 +248,7 @@ namespace SOLRIFEN.Dataness.Writers.Templating.BusinessLogic
 		{
 			// The read-only interface has its own key set; all other templates of this class share
 			// the second switch.
-			if (template == Template.ReadOnlyInterface)
+			if (template == Template.BL_Interfaces_Item_Readonly)
 			{
 				switch (key)
 				{

@@ -7,6 +7,7 @@ using SOLRIFEN.Dataness.Readers.Database;
 using SOLRIFEN.Dataness.Readers.Xml.Files;
 using SOLRIFEN.Dataness.Readers.Xml.Files.Properties;
 using SOLRIFEN.Dataness.Templates;
+using SOLRIFEN.Dataness.Writers.Formatting;
 using SOLRIFEN.Dataness.Writers.Implementation;
 using SOLRIFEN.Dataness.Writers.Templating.Base;
 using SOLRIFEN.Templating;
@@ -27,8 +28,8 @@ public class ServiceInterfaceTemplate : EntityFileTemplate
     }
     protected override string BaseClassName => "I" + base.BaseClassName;
     protected override string ClassName => "I" + base.ClassName;
-    protected override Template BaseClassTemplate => Template.Library_Systems_BusinessLogic_IBaseEntityServiceTemplate;
-    protected override Template ClassTemplate => Template.Library_Systems_BusinessLogic_IEntityServiceTemplate;
+    protected override Template BaseClassTemplate => Template.BL_Interfaces_IBaseEntityService;
+    protected override Template ClassTemplate => Template.BL_Interfaces_IEntityService;
     protected override ApplicationLayer Layer => ApplicationLayer.BusinessLogic;
     protected override EntityType EntityType => EntityType.Service;
     /// <summary>
@@ -38,9 +39,9 @@ public class ServiceInterfaceTemplate : EntityFileTemplate
     /// </summary>
     protected override IEnumerable<string> GetBaseEntityClassReferences(INamespaceProvider nsp)
     {
-        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Default, Entity.EntityNamespace, prepend: this.BaseNamespacePrepend);
-        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Entity, Entity.EntityNamespace, prepend: this.BaseNamespacePrepend);
-        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Entity, Entity.EntityNamespace, prepend: this.BaseNamespacePrepend, @namespace: new[] { "ReadOnly" });
+        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.ItemCollection, Entity.EntityNamespace, prepend: this.BaseNamespacePrepend);
+        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Item, Entity.EntityNamespace, prepend: this.BaseNamespacePrepend);
+        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Item, Entity.EntityNamespace, prepend: this.BaseNamespacePrepend, @namespace: new[] { "ReadOnly" });
     }
 
     /// <summary>
@@ -49,10 +50,10 @@ public class ServiceInterfaceTemplate : EntityFileTemplate
     /// </summary>
     protected override IEnumerable<string> GetEntityClassReferences(INamespaceProvider nsp)
     {
-        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Default, Entity.EntityNamespace);
+        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.ItemCollection, Entity.EntityNamespace);
         yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Service, Entity.EntityNamespace, prepend: this.BaseNamespacePrepend);
-        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Entity, Entity.EntityNamespace);
-        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Entity, Entity.EntityNamespace, prepend: this.BaseNamespacePrepend, @namespace: new[] { "ReadOnly" });
+        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Item, Entity.EntityNamespace);
+        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Item, Entity.EntityNamespace, prepend: this.BaseNamespacePrepend, @namespace: new[] { "ReadOnly" });
     }
 
     protected override object? GetTemplateVariableValue(Template template, string key)
@@ -132,7 +133,7 @@ public class ServiceInterfaceTemplate : EntityFileTemplate
         List<EntityMethodParameter> arguments = new(method.Parameters);
         if (addFlush)
         {
-            arguments.Add(new EntityMethodParameter("flushCache", "bool", "false", EntityMethodParameterValueType.ByCaller));
+            arguments.Add(new EntityMethodParameter("flushCache", "bool", "false", EntityMethodParameterValueType.Single));
         }
 
         var returnType = method.ValueType != null ? DataTypeProvider.GetDataTypes().GetForTemplateType(method.ValueType) : null;

@@ -7,6 +7,7 @@ using SOLRIFEN.Dataness.Readers.Database;
 using SOLRIFEN.Dataness.Readers.Xml.Files;
 using SOLRIFEN.Dataness.Readers.Xml.Files.Properties;
 using SOLRIFEN.Dataness.Templates;
+using SOLRIFEN.Dataness.Writers.Formatting;
 using SOLRIFEN.Dataness.Writers.Implementation;
 using SOLRIFEN.Dataness.Writers.Templating.Base;
 using SOLRIFEN.Templating;
@@ -22,8 +23,8 @@ public class ServiceTemplate : EntityFileTemplate
 {
     protected override ApplicationLayer Layer => ApplicationLayer.BusinessLogic;
     protected override EntityType EntityType => EntityType.Service;
-    protected override Template BaseClassTemplate => Entity.IsView ? Template.Library_Systems_BusinessLogic_BaseViewServiceTemplate : Template.Library_Systems_BusinessLogic_BaseEntityServiceTemplate;
-    protected override Template ClassTemplate => Template.Library_Systems_BusinessLogic_EntityServiceTemplate;
+    protected override Template BaseClassTemplate => Entity.IsView ? Template.BL_BaseEntityService_ForViews : Template.BL_BaseEntityService;
+    protected override Template ClassTemplate => Template.BL_EntityService;
     /// <summary>
     /// The base service needs the data-access base and util namespaces as well as the
     /// business-logic namespaces under the base prefix.
@@ -31,11 +32,11 @@ public class ServiceTemplate : EntityFileTemplate
     protected override IEnumerable<string> GetBaseEntityClassReferences(INamespaceProvider nsp)
     {
         yield return nsp.FormatNamespace(nsp.BaseDataaccessNamespace, BaseNamespaceName);
-        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.DataAccess, EntityType.Util, Entity.EntityNamespace, prepend: this.BaseNamespacePrepend);
-        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Interface, Entity.EntityNamespace, prepend: this.BaseNamespacePrepend);
-        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Default, Entity.EntityNamespace, prepend: this.BaseNamespacePrepend);
-        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Entity, Entity.EntityNamespace, prepend: this.BaseNamespacePrepend);
-        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Entity, Entity.EntityNamespace, prepend: this.BaseNamespacePrepend, @namespace: new[] { "ReadOnly" });
+        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.Dataaccess, EntityType.Repository, Entity.EntityNamespace, prepend: this.BaseNamespacePrepend);
+        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Service, Entity.EntityNamespace, prepend: this.BaseNamespacePrepend);
+        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.ItemCollection, Entity.EntityNamespace, prepend: this.BaseNamespacePrepend);
+        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Item, Entity.EntityNamespace, prepend: this.BaseNamespacePrepend);
+        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Item, Entity.EntityNamespace, prepend: this.BaseNamespacePrepend, @namespace: new[] { "ReadOnly" });
 
         // Caching namespaces are referenced for tables and for any entity with at least one cached
         // method. Entity.Methods is read here without a null check, unlike in
@@ -51,16 +52,16 @@ public class ServiceTemplate : EntityFileTemplate
         if (Entity.IsTable)
         {
             yield return BaseValidationTemplate.GetBaseNamespace(nsp);
-            yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Validation, Entity.EntityNamespace);
+            yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Validator, Entity.EntityNamespace);
         }
     }
     protected override IEnumerable<string> GetEntityClassReferences(INamespaceProvider nsp)
     {
         yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Service, Entity.EntityNamespace, prepend: this.BaseNamespacePrepend);
-        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.DataAccess, EntityType.Util, Entity.EntityNamespace);
-        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Interface, Entity.EntityNamespace);
-        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Default, Entity.EntityNamespace);
-        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Entity, Entity.EntityNamespace);
+        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.Dataaccess, EntityType.Repository, Entity.EntityNamespace);
+        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Service, Entity.EntityNamespace);
+        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.ItemCollection, Entity.EntityNamespace);
+        yield return nsp.GetFullNamespaceForEntity(ApplicationLayer.BusinessLogic, EntityType.Item, Entity.EntityNamespace);
     }
 
     public ServiceTemplate(DaneEntity entity, IDbSchemaReader structureReader, ITemplateContentProvider templateContentProvider, ICodeGenerator gen)
@@ -74,14 +75,14 @@ public class ServiceTemplate : EntityFileTemplate
         if (Entity.IsView)
             return string.Empty;
 
-        return GetTemplateContent(Template.Library_Systems_BusinessLogic_Partial_PartialServiceCrudTemplate).ToString();
+        return GetTemplateContent(Template.BL_BaseEntityService_Crud).ToString();
     }
     private string GetEventsPartial()
     {
         if (Entity.IsView)
             return string.Empty;
 
-        return GetTemplateContent(Template.Library_Systems_BusinessLogic_Partial_PartialServiceEventsTemplate).ToString();
+        return GetTemplateContent(Template.BL_BaseEntityService_Events).ToString();
     }
     #endregion
 
@@ -92,11 +93,11 @@ public class ServiceTemplate : EntityFileTemplate
     /// </summary>
     private string GetParameterUsage(EntityMethodParameter argument)
     {
-        var dataaccessType = GetMethodArgumentType(ApplicationLayer.DataAccess, argument);
+        var dataaccessType = GetMethodArgumentType(ApplicationLayer.Dataaccess, argument);
         var bllType = GetMethodArgumentType(ApplicationLayer.BusinessLogic, argument);
 
         if (dataaccessType != bllType)
-            return GetTemplateContent(Template.Library_MethodArgumentCheck, new TemplateValueProvider(new Dictionary<string, object>
+            return GetTemplateContent(Template.VariableCast, new TemplateValueProvider(new Dictionary<string, object>
             {
                 { "TYPENAME", dataaccessType },
                 { "VAR_NAME", argument.Name }
@@ -161,7 +162,7 @@ public class ServiceTemplate : EntityFileTemplate
         List<EntityMethodParameter> arguments = new(method.Parameters);
         if (addFlush)
         {
-            arguments.Add(new EntityMethodParameter("flushCache", "bool", "false", EntityMethodParameterValueType.ByCaller));
+            arguments.Add(new EntityMethodParameter("flushCache", "bool", "false", EntityMethodParameterValueType.Single));
         }
 
         var returnType = method.ValueType != null ? DataTypeProvider.GetDataTypes().GetForTemplateType(method.ValueType) : null;
@@ -186,7 +187,7 @@ public class ServiceTemplate : EntityFileTemplate
     {
         const string format = "BL_BaseEntityService_{0}Load{1}{2}Method";
         string returnType = method.ValueType != null ? "Value" : "Data";
-        string implementation = method.Implementation == Readers.Xml.Enums.MethodImplementation.Abstract ? "Abstract" : string.Empty;
+        string implementation = method.Implementation == Readers.Xml.Enums.MethodImplementation.Manual ? "Abstract" : string.Empty;
         string multiResult = method.ReturnType == Readers.Xml.Enums.MethodReturnType.List ? "List" : string.Empty;
         string templateName = string.Format(format, returnType, implementation, multiResult);
 
@@ -201,7 +202,7 @@ public class ServiceTemplate : EntityFileTemplate
         // The cached variant uses "Item" in place of "Data" when there is no ValueType, the same
         // choice made in the interface template.
         string returnType = method.ValueType != null ? "Value" : "Item";
-        string implementation = method.Implementation == Readers.Xml.Enums.MethodImplementation.Abstract ? "Abstract" : string.Empty;
+        string implementation = method.Implementation == Readers.Xml.Enums.MethodImplementation.Manual ? "Abstract" : string.Empty;
         string multiResult = method.ReturnType == Readers.Xml.Enums.MethodReturnType.List ? "List" : string.Empty;
         string templateName = string.Format(format, returnType, implementation, multiResult);
 

@@ -7,6 +7,7 @@ using SOLRIFEN.Dataness.Readers.Database;
 using SOLRIFEN.Dataness.Readers.Xml.Files;
 using SOLRIFEN.Dataness.Readers.Xml.Files.Properties;
 using SOLRIFEN.Dataness.Templates;
+using SOLRIFEN.Dataness.Writers.Formatting;
 using SOLRIFEN.Dataness.Writers.Implementation;
 using SOLRIFEN.Dataness.Writers.Templating.Base;
 using SOLRIFEN.Templating;
@@ -23,11 +24,11 @@ public class ValidationTemplate : EntityFileTemplate
         : base(entity, structureReader, templateContentProvider, gen)
     {
     }
-    protected override Template BaseClassTemplate => Template.Library_Systems_DataAccess_Validation_BaseValidationTemplate;
-    protected override Template ClassTemplate => Template.Library_Systems_DataAccess_Validation_EntityValidation;
+    protected override Template BaseClassTemplate => Template.BL_BaseEntityValidator;
+    protected override Template ClassTemplate => Template.BL_EntityValidator;
 
     protected override ApplicationLayer Layer => ApplicationLayer.BusinessLogic;
-    protected override EntityType EntityType => EntityType.Validation;
+    protected override EntityType EntityType => EntityType.Validator;
 
     protected override IEnumerable<string> GetBaseEntityClassReferences(INamespaceProvider nsp)
     {
@@ -47,7 +48,7 @@ public class ValidationTemplate : EntityFileTemplate
                 StringBuilder builder = new();
                 foreach (EntityValidationRule rule in GetValidationRules())
                 {
-                    CodeBuilder cb = GetTemplateContent(Template.Library_Systems_DataAccess_Validation_EntityValidationhRule, new TemplateValueProvider(new Dictionary<string, object>
+                    CodeBuilder cb = GetTemplateContent(Template.BL_BaseEntityValidator_AddRule_Call, new TemplateValueProvider(new Dictionary<string, object>
                     {
                         {"VALIDATIONRULE_COLUMN", rule.Column },
                         {"VALIDATIONRULE_CLASS", GetClassNameForValidator(rule.Type) },

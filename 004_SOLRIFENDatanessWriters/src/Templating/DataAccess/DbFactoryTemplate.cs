@@ -25,7 +25,7 @@ public class DbFactoryTemplate : FileTemplate
 
     public override IEnumerable<OutputFile> Generate(ICodeWriter writer, ICodeGenerator codeGenerator, IPathResolver pathResolver)
     {
-        var content = GetTemplateContent(Template.DbFactory);
+        var content = GetTemplateContent(Template.DA_DBFactory);
         // The empty second argument and false flag set this file apart from the base files, which
         // pass BaseNamespaceName and true.
         yield return new OutputFile("DbFactory", "", content, false, ApplicationLayer.Dataaccess);

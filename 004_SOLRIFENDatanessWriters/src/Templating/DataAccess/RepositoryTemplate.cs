@@ -1,4 +1,3 @@
-using SOLRIFEN.Dataness.Common.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,8 +26,8 @@ public class RepositoryTemplate : EntityFileTemplate
 
     protected override ApplicationLayer Layer => ApplicationLayer.Dataaccess;
     protected override EntityType EntityType => EntityType.Repository;
-    protected override Template BaseClassTemplate => Template.RepositoryBase;
-    protected override Template ClassTemplate => Template.Repository;
+    protected override Template BaseClassTemplate => Template.DA_BaseEntityRepository;
+    protected override Template ClassTemplate => Template.DA_EntityRepository;
 
     /// <summary>
     /// Views get no built-in load, insert, update, delete or save methods, so each placeholder
@@ -66,16 +65,16 @@ public class RepositoryTemplate : EntityFileTemplate
             if(method.Paging != null && param.Name == "pageNumber")
                 continue;
 
-            if(param.ValueType == EntityMethodParameterValueType.TableVariable)
-                setCode.AppendLine(GetTemplateContent(Template.RepositoryMethodTableParamSet, new TemplateValueProvider(new Dictionary<string,object>() { { "PARAM_NAME", param.Name }})).ToString());
+            if(param.ValueType == EntityMethodParameterValueType.Multiple)
+                setCode.AppendLine(GetTemplateContent(Template.Add_Properties_To_Command, new TemplateValueProvider(new Dictionary<string,object>() { { "PARAM_NAME", param.Name }})).ToString());
             else
-                setCode.AppendLine(GetTemplateContent(Template.RepositoryMethodParamSet, new TemplateValueProvider(new Dictionary<string,object>() { { "PARAM_NAME", param.Name }, { "PARAM_VALUE", param.Name }})).ToString());
+                setCode.AppendLine(GetTemplateContent(Template.Add_Property_To_Command, new TemplateValueProvider(new Dictionary<string,object>() { { "PARAM_NAME", param.Name }, { "PARAM_VALUE", param.Name }})).ToString());
         }
 
         // For example, pageNumber 3 with pageSize 20 gives offset (3 - 1) * 20 = 40, so pageNumber
         // is treated as starting at 1.
         if(method.Paging != null)
-            setCode.AppendLine(GetTemplateContent(Template.RepositoryMethodParamSet, new TemplateValueProvider(new Dictionary<string,object>() { { "PARAM_NAME", "offset" }, { "PARAM_VALUE", "(pageNumber - 1) * pageSize" }})).ToString());
+            setCode.AppendLine(GetTemplateContent(Template.Add_Property_To_Command, new TemplateValueProvider(new Dictionary<string,object>() { { "PARAM_NAME", "offset" }, { "PARAM_VALUE", "(pageNumber - 1) * pageSize" }})).ToString());
 
         return setCode;
     }
@@ -90,7 +89,7 @@ public class RepositoryTemplate : EntityFileTemplate
 
         if(Entity.Methods != null)
         {
-            foreach(var method in Entity.Methods.Where(m => m.Implementation == MethodImplementation.Function))
+            foreach(var method in Entity.Methods.Where(m => m.Implementation == MethodImplementation.Auto))
             {
                 if(method == null)
                     continue;
@@ -133,7 +132,7 @@ public class RepositoryTemplate : EntityFileTemplate
         // three-item ids array, @ids becomes @ids_0, @ids_1, @ids_2.
         foreach (var param in method.Parameters)
         {
-            if(param.ValueType == EntityMethodParameterValueType.TableVariable)
+            if(param.ValueType == EntityMethodParameterValueType.Multiple)
                 query = query.Replace($"@{param.Name}", $"\" + string.Join(\", \", Enumerable.Range(0, {param.Name}.Length).Select(i => $\"@{param.Name}_{{i}}\")) + \"");
         }
 
@@ -154,8 +153,8 @@ public class RepositoryTemplate : EntityFileTemplate
         Template? result = null;
         switch(method.ReturnType)
         {
-            case MethodReturnType.Entity: result = method.ValueType == null ? Template.EntityReaderMethod : Template.CompleteReaderMethod; break;
-            case MethodReturnType.List: result = method.ValueType == null ? Template.EntityListReaderMethod : Template.PartialReaderMethod; break;
+            case MethodReturnType.Single: result = method.ValueType == null ? Template.DA_BaseEntityRepository_DataLoadSingle : Template.DA_BaseEntityRepository_ValueLoadSingle; break;
+            case MethodReturnType.List: result = method.ValueType == null ? Template.DA_BaseEntityRepository_DataLoadList : Template.DA_BaseEntityRepository_ValueLoadList; break;
         }
         if(result == null)
             throw new ArgumentException("Unhandled MethodReturnType: " + method.ReturnType.ToString());
@@ -167,7 +166,7 @@ public class RepositoryTemplate : EntityFileTemplate
 
     private string GetEventTemplate()
     {
-        return GetTemplateContent(Template.RepositoryEvents).ToString();
+        return GetTemplateContent(Template.DA_BaseEntityRepository_Events).ToString();
     }
 
     /// <summary>
@@ -183,15 +182,15 @@ public class RepositoryTemplate : EntityFileTemplate
             case "METHODS":
                 return GetBaseClassMethods().ToString();
             case "METHOD_LOADSINGLE":
-                return GetBuildInMethod(Template.Method_LoadSingle);
+                return GetBuildInMethod(Template.DA_BaseEntityRepository_LoadSingle);
             case "METHOD_INSERT":
-                return GetBuildInMethod(Template.Method_Insert);
+                return GetBuildInMethod(Template.DA_BaseEntityRepository_Insert);
             case "METHOD_UPDATE":
-                return GetBuildInMethod(Template.Method_Update);
+                return GetBuildInMethod(Template.DA_BaseEntityRepository_Update);
             case "METHOD_DELETE":
-                return GetBuildInMethod(Template.Method_Delete);
+                return GetBuildInMethod(Template.DA_BaseEntityRepository_Delete);
             case "METHOD_SAVEMODEL":
-                return GetBuildInMethod(Template.Method_SaveModel);
+                return GetBuildInMethod(Template.DA_BaseEntityRepository_SaveModel);
             case "LOADSINGLE_QUERY":
                 return GetItemLoadQuery();
             case "INSERT_QUERY":

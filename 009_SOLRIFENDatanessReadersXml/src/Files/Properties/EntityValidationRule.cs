@@ -12,7 +12,7 @@ namespace SOLRIFEN.Dataness.Readers.Xml.Files.Properties
         /// <summary>
         /// Value may be null when the element has no "value" attribute.
         /// </summary>
-        public EntityValidationRule(string type, string column, string value)
+        public EntityValidationRule(string type, string column, string? value = null)
         {
             Type = type;
             Column = column;

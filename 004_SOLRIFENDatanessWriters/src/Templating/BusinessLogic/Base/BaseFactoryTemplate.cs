@@ -16,7 +16,7 @@ public class BaseFactoryTemplate : DatanessBaseTemplate
     {
         DataAccessNamespace = daNamespace;
     }
-    protected override Template Template => Template.Library_Systems_BusinessLogic_Base_BaseFactory;
+    protected override Template Template => Template.BL_BaseFactory;
 
     protected override string ClassName => "BaseFactory";
 

@@ -15,7 +15,7 @@ public class BaseItemCollectionTemplate : DatanessBaseTemplate
     {
     }
 
-    protected override Template Template => Template.BusinessLogicLayer_Base_BaseItemCollection;
+    protected override Template Template => Template.BL_BaseItemCollection;
     protected override string ClassName => "BaseItemCollection";
     protected override ApplicationLayer Layer => ApplicationLayer.BusinessLogic;
 

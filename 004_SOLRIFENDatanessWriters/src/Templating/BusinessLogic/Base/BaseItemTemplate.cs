@@ -19,7 +19,7 @@ public class BaseItemTemplate : DatanessBaseTemplate
 
     public string DataAccessNameSpace { get; }
 
-    protected override Template Template => Template.BusinessLogicLayer_Base_BaseItem;
+    protected override Template Template => Template.BL_BaseItem;
     protected override string ClassName => "BaseItem";
     protected override ApplicationLayer Layer => ApplicationLayer.BusinessLogic;
 

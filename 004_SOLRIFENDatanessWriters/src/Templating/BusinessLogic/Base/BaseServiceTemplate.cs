@@ -25,7 +25,7 @@ public class BaseServiceTemplate : DatanessBaseTemplate
         this.SetReferences(nsp);
     }
 
-    protected override Template Template => Template.BusinessLogicLayer_Base_BaseService;
+    protected override Template Template => Template.BL_BaseService;
     protected override string ClassName => "BaseService";
     protected override ApplicationLayer Layer => ApplicationLayer.BusinessLogic;
 

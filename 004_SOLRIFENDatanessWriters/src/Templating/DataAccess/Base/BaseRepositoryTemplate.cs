@@ -21,7 +21,7 @@ public class BaseRepositoryTemplate : DatanessBaseTemplate
         _schemaReader = schemaReader;
     }
 
-    protected override Template Template => Template.BaseRepository;
+    protected override Template Template => Template.DA_BaseRepository;
     protected override string ClassName => "BaseRepository";
     protected override ApplicationLayer Layer => ApplicationLayer.Dataaccess;
 

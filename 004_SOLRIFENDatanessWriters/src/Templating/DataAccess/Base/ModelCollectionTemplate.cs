@@ -15,7 +15,7 @@ public class ModelCollectionTemplate : DatanessBaseTemplate
         
     }
 
-    protected override Template Template => Template.ModelCollection;
+    protected override Template Template => Template.DA_ModelCollection;
     protected override string ClassName => "ModelCollection";
     protected override ApplicationLayer Layer => ApplicationLayer.Dataaccess;
 

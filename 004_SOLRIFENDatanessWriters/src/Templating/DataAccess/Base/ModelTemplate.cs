@@ -19,7 +19,7 @@ public class ModelTemplate : DatanessBaseTemplate
         _schemaReader = schemaReader;
     }
 
-    protected override Template Template => Template.Model;
+    protected override Template Template => Template.DA_Model;
     protected override string ClassName => "Model";
     protected override ApplicationLayer Layer => ApplicationLayer.Dataaccess;
 

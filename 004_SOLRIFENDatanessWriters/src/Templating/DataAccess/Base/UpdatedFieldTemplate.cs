@@ -25,7 +25,7 @@ public class UpdatedFieldTemplate : FileTemplate
 
     public override IEnumerable<OutputFile> Generate(ICodeWriter writer, ICodeGenerator codeGenerator, IPathResolver pathResolver)
     {
-        var content = GetTemplateContent(Template.UpdatedField);
+        var content = GetTemplateContent(Template.DA_UpdatedField);
         // Goes into the BaseNamespaceName folder with the true flag, unlike DbFactory, which
         // passes an empty folder and false.
         yield return new OutputFile("UpdatedField", BaseNamespaceName, content, true, ApplicationLayer.Dataaccess);
