@@ -37,11 +37,12 @@ namespace SOLRIFEN.Dataness.Writers.CSharp
         }
 
         /// <summary>
-        /// Joins with a backslash, giving a folder path such as "A\B" for namespace "A.B".
+        /// Joins with the platform's folder separator, giving a folder path such as "A\B" on Windows
+        /// for namespace "A.B".
         /// </summary>
         public string ToPath()
         {
-            return String.Join("\\", _parts);
+            return String.Join(System.IO.Path.DirectorySeparatorChar, _parts);
         }
     }
 }

@@ -1,0 +1,6 @@
+namespace SOLRIFEN.Dataness.Readers.Database.MsSql
+{
+    public class MsSqlDbSchemaReader
+    {
+    }
+}
