@@ -1,0 +1,31 @@
+using SOLRIFEN.Dataness.Readers.Database.Schema;
+using System;
+using System.Collections.Generic;
+using System.Data;
+
+namespace SOLRIFEN.Dataness.Readers.Database.MsSql.Schema
+{
+    internal class MsSqlView : IDbView
+    {
+        /// <summary>
+        /// Filled only through AddColumn after construction.
+        /// </summary>
+        private List<IDbColumn> columns;
+
+        internal MsSqlView(IDataRecord viewData)
+        {
+            columns = new List<IDbColumn>();
+            // Schema is the owner schema such as dbo; the database is TABLE_CATALOG.
+            Schema = viewData["TABLE_SCHEMA"].ToString() ?? throw new Exception("View Schema not found");
+            Name = viewData["TABLE_NAME"].ToString() ?? throw new Exception("View Name not found");
+        }
+
+        public IEnumerable<IDbColumn> Columns { get { return columns; } }
+        public string Name { get; private set; }
+        public string Schema { get; private set; }
+        public void AddColumn(IDbColumn column)
+        {
+            columns.Add(column);
+        }
+    }
+}
