@@ -30,6 +30,7 @@ public partial class MainWindow : Window
     public MainWindow()
     {
         InitializeComponent();
+        createNewForm.OnSave += createNewForm_OnSave;
 
         // Storage must be initialized before LoadTabs reads projects from it. EnableMenuItems runs
         // last because it depends on which tab is selected.
@@ -200,7 +201,7 @@ public partial class MainWindow : Window
     }
 
     /// <summary>
-    /// Null and None both mean no casing conversion, and no formatter is created.
+    /// Null and Unchanged both mean no casing conversion, and no formatter is created.
     /// </summary>
     private ColumnFormatter? GetColumnFormatter(SOLRIFEN.Utils.CasingStyleConverter.Casing? casing)
     {

@@ -88,38 +88,31 @@ internal class ConfigurationHandler
             var validationElement = xmlDoc.Root.Descendants(ns + "automaticvalidationrules").FirstOrDefault();
             var hashingElement = xmlDoc.Root.Descendants(ns + "generatehashingutils").FirstOrDefault();
 
-            // An element is only created when its flag is true; an existing one is always kept and
-            // rewritten, so turning a feature off stores generate="false" instead of removing it.
-            if (generateItemCollectionExtension && itemCollectionExtensionsElement == null)
+            // Each element is created when missing and always rewritten, so turning a feature off
+            // stores generate="false": a missing element would read back as the reader's default.
+            if (itemCollectionExtensionsElement == null)
             {
                 itemCollectionExtensionsElement = new XElement(ns + "itemcollectionextensions");
                 settings.Add(itemCollectionExtensionsElement);
             }
 
-            if (itemCollectionExtensionsElement != null)
-                itemCollectionExtensionsElement.SetAttributeValue("generate", generateItemCollectionExtension);
+            itemCollectionExtensionsElement.SetAttributeValue("generate", generateItemCollectionExtension);
 
-            if (generateValidation && validationElement == null)
+            if (validationElement == null)
             {
                 validationElement = new XElement(ns + "automaticvalidationrules");
                 settings.Add(validationElement);
             }
 
-            if (validationElement != null)
-                validationElement.SetAttributeValue("generate", generateValidation);
+            validationElement.SetAttributeValue("generate", generateValidation);
 
-            // The hashing element is written only when validation is on or the element already
-            // exists, so generateHashing alone never adds it to a file without one.
-            if (generateValidation || hashingElement != null)
+            if (hashingElement == null)
             {
-                if (hashingElement == null)
-                {
-                    hashingElement = new XElement(ns + "generatehashingutils");
-                    settings.Add(hashingElement);
-                }
-
-                hashingElement.SetAttributeValue("generate", generateHashing);
+                hashingElement = new XElement(ns + "generatehashingutils");
+                settings.Add(hashingElement);
             }
+
+            hashingElement.SetAttributeValue("generate", generateHashing);
 
             // The file is looked up again before saving; if it was removed after loading, the
             // changes are discarded without an error.
