@@ -39,7 +39,7 @@ public class GenerationTests
     {
         // Everyone's runs share the database, so they take turns; the lock ends with the connection,
         // which is not pooled so that it really closes.
-        using var db = new MySqlConnection(ConnectionString + ";Pooling=false");
+        using var db = new MySqlConnection(new MySqlConnectionStringBuilder(ConnectionString) { Pooling = false }.ConnectionString);
         db.Open();
         new MySqlCommand("SELECT GET_LOCK('dataness_generation_test', 900)", db) { CommandTimeout = 900 }.ExecuteScalar();
         new MySqlCommand(File.ReadAllText(Path.Combine(SampleFolder(), "schema.sql")), db).ExecuteNonQuery();

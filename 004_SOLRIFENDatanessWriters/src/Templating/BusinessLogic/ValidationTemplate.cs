@@ -103,7 +103,7 @@ public class ValidationTemplate : EntityFileTemplate
         if (string.IsNullOrWhiteSpace(value))
             return string.Empty;
 
-        bool isNumeric = int.TryParse(value, out int n);
+        bool isNumeric = long.TryParse(value, out long n);
 
         if (isNumeric)
             return value;
