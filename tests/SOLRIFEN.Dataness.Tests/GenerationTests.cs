@@ -4,6 +4,7 @@ using System.Xml;
 using MySql.Data.MySqlClient;
 using SOLRIFEN.Dataness.Generator.Implementation;
 using SOLRIFEN.Dataness.Readers.Database.MySql;
+using SOLRIFEN.Dataness.Templates;
 using SOLRIFEN.Dataness.Templates.CSharp;
 using SOLRIFEN.Dataness.Templates.CSharp.MySql;
 using SOLRIFEN.Dataness.Writers.CSharp;
@@ -45,13 +46,7 @@ public class GenerationTests
         new MySqlCommand(File.ReadAllText(Path.Combine(SampleFolder(), "schema.sql")), db).ExecuteNonQuery();
 
         var root = Directory.CreateTempSubdirectory("dataness-gen-").FullName;
-        var templates = Directory.CreateDirectory(Path.Combine(root, "templates")).FullName;
-        var config = new XmlDocument();
-        config.Load(Path.Combine(SampleFolder(), "Dataness.cfg"));
-        var dbElement = (XmlElement)config.SelectSingleNode("/config/db")!;
-        dbElement.SetAttribute("connectionstring", ConnectionString);
-        dbElement.SetAttribute("database", new MySqlConnectionStringBuilder(ConnectionString).Database);
-        config.Save(Path.Combine(templates, "Dataness.cfg"));
+        var templates = WriteConfig(root);
         File.Copy(Path.Combine(SampleFolder(), "Shop.dane"), Path.Combine(templates, "Shop.dane"));
 
         var da = Write(root, "SampleDA/SampleDA.csproj", DaProject);
@@ -82,7 +77,40 @@ public class GenerationTests
         Directory.Delete(root, true);
     }
 
-    private static List<string> Generate(string da, string bl, string templates)
+    [Fact]
+    public void FailingTemplateIsReportedAndTheRunGoesOnUnlessStopOnError()
+    {
+        var root = Directory.CreateTempSubdirectory("dataness-err-").FullName;
+        var templates = WriteConfig(root);
+        Write(templates, "Missing.dane", "<entities namespace=\"Shop\"><entity name=\"Ghost\"><db table=\"gen_no_such_table\" /></entity></entities>");
+        var da = Write(root, "SampleDA/SampleDA.csproj", DaProject);
+        var bl = Write(root, "SampleBL/SampleBL.csproj", BlProject);
+
+        var lines = Generate(da, bl, templates);
+        Assert.Contains("Created: " + Path.Combine("Base", "Model.cs"), lines);
+        Assert.Contains(lines, l => l.StartsWith("Error in RepositoryTemplate: "));
+        Assert.Contains(lines, l => l.StartsWith("Error in ServiceTemplate: "));
+
+        Assert.Throws<InvalidOperationException>(() => Generate(da, bl, templates, stopOnError: true));
+        Directory.Delete(root, true);
+    }
+
+    /// <summary>
+    /// The template folder with Sample/Dataness.cfg pointed at the test database.
+    /// </summary>
+    private static string WriteConfig(string root)
+    {
+        var templates = Directory.CreateDirectory(Path.Combine(root, "templates")).FullName;
+        var config = new XmlDocument();
+        config.Load(Path.Combine(SampleFolder(), "Dataness.cfg"));
+        var dbElement = (XmlElement)config.SelectSingleNode("/config/db")!;
+        dbElement.SetAttribute("connectionstring", ConnectionString);
+        dbElement.SetAttribute("database", new MySqlConnectionStringBuilder(ConnectionString).Database);
+        config.Save(Path.Combine(templates, "Dataness.cfg"));
+        return templates;
+    }
+
+    private static List<string> Generate(string da, string bl, string templates, bool stopOnError = false)
     {
         var output = new StringWriter();
         var console = Console.Out;
@@ -91,8 +119,9 @@ public class GenerationTests
         {
             var templateProvider = new CSharpTemplateProvider();
             var writer = new CSharpWriter(da, bl, templateProvider, new MySqlDataTypeMappingProvider(), new ColumnFormatter(Casing.PascalCase));
-            var dataness = new DatanessGenerator(writer, new MySqlDbSchemaReader(), writer.Generator, writer, templateProvider, false);
-            dataness.Parse(templates, new[] { new FileInfo(Path.Combine(templates, "Shop.dane")) });
+            var dataness = new DatanessGenerator(writer, new MySqlDbSchemaReader(), writer.Generator, writer, templateProvider, stopOnError);
+            // The files the desktop program lists for selection, all selected.
+            dataness.Parse(templates, new TemplateDirectory(templates).GetTemplates());
             dataness.Generate();
         }
         finally
