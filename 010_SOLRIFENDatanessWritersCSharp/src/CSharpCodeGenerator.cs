@@ -102,7 +102,7 @@ namespace SOLRIFEN.Dataness.Writers.CSharp
         public string BaseBusinessLogicNamespace { get => GetNamespaceFromFile(_projectFiles.BusinessLogicProjectFile); }
 
         /// <summary>
-        /// Only the data-access builder template gets an extra using; every other template yields
+        /// Only the base entity repository template gets an extra using; every other template yields
         /// nothing.
         /// </summary>
         public IEnumerable<string> GetIncludedNamespacesForTemplate(Template template)

@@ -88,7 +88,7 @@ public class ServiceTemplate : EntityFileTemplate
 
     /// <summary>
     /// When the data-access type and the business-logic type of an argument differ, the call passes
-    /// the argument through the MethodArgumentCheck template instead of passing the bare name, so
+    /// the argument through the VariableCast template instead of passing the bare name, so
     /// it matches the data-access signature.
     /// </summary>
     private string GetParameterUsage(EntityMethodParameter argument)
@@ -180,7 +180,7 @@ public class ServiceTemplate : EntityFileTemplate
     }
     /// <summary>
     /// For example, an abstract list method with a ValueType resolves to
-    /// "BL_BaseEntityService_LoadValueAbstractListMethod". Each combination needs its own entry in
+    /// "BL_BaseEntityService_ValueLoadAbstractListMethod". Each combination needs its own entry in
     /// the enum.
     /// </summary>
     private SOLRIFEN.Dataness.Templates.Template GetMethodTemplate(EntityMethod method)

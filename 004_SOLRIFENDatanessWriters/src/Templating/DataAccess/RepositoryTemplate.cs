@@ -80,7 +80,7 @@ public class RepositoryTemplate : EntityFileTemplate
     }
 
     /// <summary>
-    /// Only methods implemented as Function are generated here; other implementations produce no
+    /// Only methods implemented Auto are generated here; other implementations produce no
     /// code in this file.
     /// </summary>
     private StringBuilder GetBaseClassMethods()
@@ -128,7 +128,7 @@ public class RepositoryTemplate : EntityFileTemplate
             .Replace("$table", Entity.DbSettings.Table)
             .Replace("$view", Entity.DbSettings.View);
 
-        // A table variable parameter is split into one placeholder per element at run time. For a
+        // An array (Multiple) parameter is split into one placeholder per element at run time. For a
         // three-item ids array, @ids becomes @ids_0, @ids_1, @ids_2.
         foreach (var param in method.Parameters)
         {
@@ -146,7 +146,7 @@ public class RepositoryTemplate : EntityFileTemplate
 
     /// <summary>
     /// Picks the method template from the return type and from whether a value type is set. Return
-    /// types other than Entity and List throw.
+    /// types other than Single and List throw.
     /// </summary>
     private Template GetMethodTemplate(EntityMethod method)
     {
