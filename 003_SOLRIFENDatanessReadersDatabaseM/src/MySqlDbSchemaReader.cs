@@ -57,8 +57,6 @@ namespace SOLRIFEN.Dataness.Readers.Database.MySql
                     {
                         result.Add(entityProvider(dr));
                     }
-                    // An empty result never reaches this check, because QuerySchema skips the
-                    // handler when the reader has no rows and returns default instead.
                     if (result.Count == 0)
                     {
                         throw new Exception($"Entity not found: {database}.{entityName}");
@@ -125,12 +123,8 @@ namespace SOLRIFEN.Dataness.Readers.Database.MySql
                 }
                 using (MySqlDataReader reader = command.ExecuteReader())
                 {
-                    // With no rows the handler is skipped and the method returns default, which is
-                    // null for the reference entity types used here.
-                    if (reader.HasRows)
-                    {
-                        return dataHandler(reader);
-                    }
+                    // The handler also runs with no rows, so an unknown entity reaches its count check.
+                    return dataHandler(reader);
                 }
             }
             finally
@@ -142,7 +136,6 @@ namespace SOLRIFEN.Dataness.Readers.Database.MySql
                 connection?.Dispose();
                 command?.Dispose();
             }
-            return default;
         }
 
         // Query Items

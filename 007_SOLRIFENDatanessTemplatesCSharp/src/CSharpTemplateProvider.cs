@@ -100,10 +100,10 @@ namespace SOLRIFEN.Dataness.Templates.CSharp
             {
                 foreach (var file in folder.GetFiles("*.txt", SearchOption.TopDirectoryOnly))
                 {
-                    // The file name without its extension must match a Template member name. The
-                    // subfolder name is not part of the key.
-                    Enum.TryParse<Template>(file.Name.Replace(file.Extension, string.Empty), out Template templateType);
-                    _templates.Add(templateType, File.ReadAllText(file.FullName));
+                    // The file name without its extension must match a Template member name, other
+                    // files are skipped. The subfolder name is not part of the key.
+                    if (Enum.TryParse<Template>(file.Name.Replace(file.Extension, string.Empty), out Template templateType))
+                        _templates.Add(templateType, File.ReadAllText(file.FullName));
                 }
             }
         }

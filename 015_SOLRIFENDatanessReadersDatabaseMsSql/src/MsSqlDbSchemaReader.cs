@@ -35,9 +35,8 @@ namespace SOLRIFEN.Dataness.Readers.Database.MsSql
         }
 
         /// <summary>
-        /// Looks up exactly one catalogue row; several matches (the same name in two schemas)
+        /// Looks up exactly one catalogue row; zero or several matches (the same name in two schemas)
         /// throw rather than returning a guess, and the single match then gets its columns loaded.
-        /// No match returns null, see QuerySchema.
         /// </summary>
         private TEntity GetEntitySchema<TEntity>(string query, string database, string entityName, string connectionString, Func<SqlDataReader, TEntity> entityProvider)
             where TEntity : IDbEntity
@@ -58,6 +57,10 @@ namespace SOLRIFEN.Dataness.Readers.Database.MsSql
                     while (dr.Read())
                     {
                         result.Add(entityProvider(dr));
+                    }
+                    if (result.Count == 0)
+                    {
+                        throw new Exception($"Entity not found: {database}.{entityName}");
                     }
                     if (result.Count > 1)
                     {
@@ -117,15 +120,10 @@ namespace SOLRIFEN.Dataness.Readers.Database.MsSql
                 connection.Open();
                 using (SqlDataReader reader = command.ExecuteReader())
                 {
-                    // With no rows the handler is skipped and the method returns default, which is
-                    // null for the reference entity types used here (as in the MySQL reader).
-                    if (reader.HasRows)
-                    {
-                        return dataHandler(reader);
-                    }
+                    // The handler also runs with no rows, so an unknown entity reaches its count check.
+                    return dataHandler(reader);
                 }
             }
-            return default!;
         }
 
         // Query Items

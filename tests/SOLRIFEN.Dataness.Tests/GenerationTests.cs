@@ -88,10 +88,10 @@ public class GenerationTests
 
         var lines = Generate(da, bl, templates);
         Assert.Contains("Created: " + Path.Combine("Base", "Model.cs"), lines);
-        Assert.Contains(lines, l => l.StartsWith("Error in RepositoryTemplate: "));
-        Assert.Contains(lines, l => l.StartsWith("Error in ServiceTemplate: "));
+        Assert.Contains(lines, l => l.StartsWith("Error in RepositoryTemplate: Entity not found"));
+        Assert.Contains(lines, l => l.StartsWith("Error in ServiceTemplate: Entity not found"));
 
-        Assert.Throws<InvalidOperationException>(() => Generate(da, bl, templates, stopOnError: true));
+        Assert.Throws<Exception>(() => Generate(da, bl, templates, stopOnError: true));
         Directory.Delete(root, true);
     }
 

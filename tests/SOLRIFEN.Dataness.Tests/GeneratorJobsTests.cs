@@ -8,6 +8,7 @@ using SOLRIFEN.Dataness.Generator.Templates;
 using SOLRIFEN.Dataness.Readers.Xml;
 using SOLRIFEN.Dataness.Templates;
 using SOLRIFEN.Utils.CasingStyleConverter;
+using System.Xml.Linq;
 using Xunit;
 
 namespace SOLRIFEN.Dataness.Tests;
@@ -54,6 +55,9 @@ public class GeneratorJobsTests : IDisposable
 
         var read = Assert.Single(ProjectStorageService.GetProjects());
         Assert.Equal((DatabaseEngine.MySql, Casing.SnakeCase), (read.DatabaseEngine, read.Casing));
+
+        ProjectStorageService.StoreProject("Sales_DB", "/p/da.csproj", "/p/bl.csproj", "/p/templates");
+        Assert.Equal(new[] { "Sales DB", "Sales_DB" }, ProjectStorageService.GetProjects().Select(p => p.Name).Order(StringComparer.Ordinal));
     }
 
     [Fact]
@@ -108,5 +112,7 @@ public class GeneratorJobsTests : IDisposable
         var entity = Assert.Single(new DaneXmlReader().ParseFile(listed.FullName, new ConfigurationHandler().LoadConfig(project)!).Entities);
         Assert.Equal(("Shop.Entities", "Customer", "customers", true),
             (entity.EntityNamespace, entity.NameSingular, entity.DbSettings?.Table, entity.IsTable));
+        var root = XDocument.Load(fi.FullName).Root!;
+        Assert.StartsWith(root.Name.NamespaceName + " ", (string?)root.Attribute(XName.Get("schemaLocation", "http://www.w3.org/2001/XMLSchema-instance")));
     }
 }

@@ -46,8 +46,9 @@ public class MySqlDbSchemaReaderTests
     }
 
     [Fact]
-    public void UnknownTableGivesNull()
+    public void UnknownTableThrowsNotFound()
     {
-        Assert.Null(_reader.GetTableSchema(Database, "msr_no_such_table", ConnectionString));
+        var error = Assert.Throws<Exception>(() => _reader.GetTableSchema(Database, "msr_no_such_table", ConnectionString));
+        Assert.StartsWith("Entity not found", error.Message);
     }
 }

@@ -43,6 +43,7 @@ public class TemplateExportImportTests
             Assert.Equal("using X;", DatanessTemplates.GetNamespaceReference(provider, "X").ToString());
 
             File.WriteAllText(Path.Combine(dir.FullName, "General", "Namespace_Reference.txt"), "global using <%NAMESPACE%>;");
+            File.WriteAllText(Path.Combine(dir.FullName, "General", "Notes.txt"), "not a template");
             provider.ImportTemplates(dir);
 
             Assert.Equal("global using X;", DatanessTemplates.GetNamespaceReference(provider, "X").ToString());

@@ -49,7 +49,7 @@ namespace SOLRIFEN.Dataness.Readers.Database.MySql.Schema
         {
             // Character columns report their length here; other types leave it DBNull, so the
             // length is then parsed from COLUMN_TYPE.
-            ulong? maxLength = columnData["CHARACTER_MAXIMUM_LENGTH"] is not DBNull ? (ulong)columnData["CHARACTER_MAXIMUM_LENGTH"] : null;
+            ulong? maxLength = columnData["CHARACTER_MAXIMUM_LENGTH"] is not DBNull ? Convert.ToUInt64(columnData["CHARACTER_MAXIMUM_LENGTH"]) : null;
             if (!maxLength.HasValue)
             {
                 string? columnType = (columnData["COLUMN_TYPE"]?.ToString() ?? "");

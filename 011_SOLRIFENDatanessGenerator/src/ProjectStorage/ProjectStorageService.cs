@@ -65,14 +65,16 @@ namespace SOLRIFEN.Dataness.Generator.ProjectStorage
         }
 
         /// <summary>
-        /// Example: "Sales DB" becomes "Sales_DB.dprj". Two names that clean to the same string
-        /// share one file, and the later store overwrites the earlier one.
+        /// Example: "Sales DB" becomes "Sales_DB.dprj". A name that cleans to the file of a stored
+        /// project gets a number, such as "Sales_DB_2.dprj", so no project is overwritten.
         /// </summary>
         private static string GetValidFileName(string? name)
         {
             name = name.Replace(" ", "_");
             foreach (char c in Path.GetInvalidFileNameChars()) { name = name.Replace(c.ToString(), ""); }
             if (!name.EndsWith(".dprj")) { name += ".dprj"; }
+            string baseName = Path.GetFileNameWithoutExtension(name);
+            for (int i = 2; File.Exists(Path.Combine(ClientSettings.ClientProjectsStoragePath.FullName, name)); i++) { name = $"{baseName}_{i}.dprj"; }
 
             return name;
         }

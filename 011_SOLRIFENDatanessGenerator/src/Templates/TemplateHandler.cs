@@ -16,7 +16,7 @@ namespace SOLRIFEN.Dataness.Generator.Templates
             XNamespace xsi = XNamespace.Get("http://www.w3.org/2001/XMLSchema-instance");
             // xsi:schemaLocation takes a "namespace location" pair, so the namespace and the
             // schema URL are joined with a space.
-            XNamespace daneSchema = XNamespace.Get($"Dataness.dane {GetSchemaLocation(project.DatabaseEngine)}");
+            XNamespace daneSchema = XNamespace.Get($"dataness.dane {GetSchemaLocation(project.DatabaseEngine)}");
 
             XDocument document = new XDocument(
                 new XDeclaration("1.0", "utf-8", null),

@@ -81,13 +81,13 @@ namespace SOLRIFEN.Dataness.Writers.Templating.Base
 
             if (!string.IsNullOrWhiteSpace(columnOverride?.Type))
             {
-                // A known template type uses its mapped name; any other name is kept literally and
-                // made nullable when the column is nullable.
+                // A known template type uses its mapped name, any other name is kept literally; both
+                // are made nullable when the column is nullable.
                 var typeOverride = dollection.GetForTemplateType(columnOverride.Type);
 
                 if (typeOverride != null)
                 {
-                    this._businessLogicName = typeOverride.Name;
+                    this._businessLogicName = this.IsNullable ? typeOverride.NullableName : typeOverride.Name;
                 }
                 else
                 {

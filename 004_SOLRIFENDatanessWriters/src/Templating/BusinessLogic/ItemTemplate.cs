@@ -123,9 +123,8 @@ namespace SOLRIFEN.Dataness.Writers.Templating.BusinessLogic
 			CodeBuilder content = GetTemplateContent(Template.BL_Interfaces_Item_Readonly);
 			string readOnlyInterfaceRelativePath = GetReadOnlyInterfaceRelativePath(generator.NamespaceProvider, pathResolver);
 			// The interface is named I + singular name + ReadOnly; for entity Order this is
-			// IOrderReadOnly. The relative namespace is turned into a path here as well as inside
-			// GetReadOnlyInterfaceRelativePath.
-			return GenerateOutputFile("I" + Entity.NameSingular + "ReadOnly", content, pathResolver.GetPathFromNamespace(readOnlyInterfaceRelativePath), true, Layer);
+			// IOrderReadOnly. GetReadOnlyInterfaceRelativePath already gives a path.
+			return GenerateOutputFile("I" + Entity.NameSingular + "ReadOnly", content, readOnlyInterfaceRelativePath, true, Layer);
 		}
 
 		private string GetReadOnlyInterfaceProperties()

@@ -94,7 +94,7 @@ public class ValidationTemplate : EntityFileTemplate
         return validators;
     }
     /// <summary>
-    /// Integers are emitted unquoted. Regex values containing a backslash become verbatim strings
+    /// Integers are emitted unquoted, except as a regex pattern. Regex values containing a backslash become verbatim strings
     /// so the escapes survive. For example, \d+ becomes @"\d+". Any other value is placed in plain
     /// quotes as it stands, without escaping.
     /// </summary>
@@ -105,7 +105,7 @@ public class ValidationTemplate : EntityFileTemplate
 
         bool isNumeric = long.TryParse(value, out long n);
 
-        if (isNumeric)
+        if (isNumeric && type != "regex")
             return value;
         else if (type == "regex" && value.Contains('\\'))
             return "@\"" + value + "\"";

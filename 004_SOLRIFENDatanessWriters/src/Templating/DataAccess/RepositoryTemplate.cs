@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using SOLRIFEN.Dataness.Common.Enums;
 using SOLRIFEN.Dataness.Readers.Database;
 
@@ -133,7 +134,7 @@ public class RepositoryTemplate : EntityFileTemplate
         foreach (var param in method.Parameters)
         {
             if(param.ValueType == EntityMethodParameterValueType.Multiple)
-                query = query.Replace($"@{param.Name}", $"\" + string.Join(\", \", Enumerable.Range(0, {param.Name}.Length).Select(i => $\"@{param.Name}_{{i}}\")) + \"");
+                query = Regex.Replace(query, $@"@{param.Name}\b", _ => $"\" + string.Join(\", \", Enumerable.Range(0, {param.Name}.Length).Select(i => $\"@{param.Name}_{{i}}\")) + \"");
         }
 
         // Paging is appended after parameter expansion and relies on the offset and pageSize names
