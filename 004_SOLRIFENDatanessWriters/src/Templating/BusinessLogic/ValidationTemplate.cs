@@ -94,9 +94,9 @@ public class ValidationTemplate : EntityFileTemplate
         return validators;
     }
     /// <summary>
-    /// Integers are emitted unquoted, except as a regex pattern. Regex values containing a backslash become verbatim strings
-    /// so the escapes survive. For example, \d+ becomes @"\d+". Any other value is placed in plain
-    /// quotes as it stands, without escaping.
+    /// Integers are emitted unquoted, except as a regex pattern. Regex values containing a
+    /// backslash become verbatim strings so the escapes survive. For example, \d+ becomes @"\d+".
+    /// Any other value is placed in plain quotes as it stands, without escaping.
     /// </summary>
     private string GetFormattedValueForValidator(string type, string value)
     {
