@@ -15,29 +15,29 @@ namespace SOLRIFEN.Dataness.DataTypes
       this.AddRange (mappings);
     }
 
-    public IDataTypeMapping GetForSqlType (string datetype)
+    public IDataTypeMapping GetForSqlType (string sqlType)
     {
       // Throws when a mapping in the list has a null DatabaseType before a match is found; case is
       // ignored.
-      return this.FirstOrDefault(dt => dt.DatabaseType.Equals (datetype, StringComparison.OrdinalIgnoreCase));
+      return this.FirstOrDefault(dt => dt.DatabaseType.Equals (sqlType, StringComparison.OrdinalIgnoreCase));
     }
 
-    public IDataTypeMapping GetForTemplateType(string datatype)
+    public IDataTypeMapping GetForTemplateType(string templateName)
     {
-      return this.FirstOrDefault(dt=>dt.TemplateName.Equals(datatype,StringComparison.OrdinalIgnoreCase));
+      return this.FirstOrDefault(dt=>dt.TemplateName.Equals(templateName,StringComparison.OrdinalIgnoreCase));
     }
 
-    public string? GetTypeNameFromTemplateName (string templateType, bool isNullable = false)
+    public string? GetTypeNameFromTemplateName (string templateName, bool isNullable = false)
     {
       bool isArray = false;
       // Only one trailing "[]" is stripped, so "int[][]" looks up "int[]" and finds nothing unless
       // that name is registered.
-      if (templateType.EndsWith ("[]"))
+      if (templateName.EndsWith ("[]"))
       {
-        templateType = templateType.Substring(0, templateType.Length - 2);
+        templateName = templateName.Substring(0, templateName.Length - 2);
         isArray = true;
       }
-      IDataTypeMapping ? dataTypeMapping = this.GetForTemplateType(templateType) ;
+      IDataTypeMapping ? dataTypeMapping = this.GetForTemplateType(templateName) ;
 
       if (dataTypeMapping == null)
       {

@@ -42,7 +42,7 @@ namespace SOLRIFEN.Dataness.Readers.Database.MySql
             // "views"; schema and entity names go in as parameters.
             string query = $"SELECT * FROM information_schema.{schemaTableName} WHERE TABLE_SCHEMA = @schema AND TABLE_NAME = @name";
 
-            var timeEntity = QuerySchema(
+            return QuerySchema(
                 connectionString,
                 query,
                 (p) =>
@@ -72,7 +72,6 @@ namespace SOLRIFEN.Dataness.Readers.Database.MySql
                     return entity;
                 }
             );
-            return timeEntity;
         }
 
         /// <summary>

@@ -38,8 +38,7 @@ namespace SOLRIFEN.Dataness.Templates.CSharp
                     {
                         using (var sr = new StreamReader(templateStream))
                         {
-                            StringBuilder sb = new StringBuilder(sr.ReadToEnd());
-                            return sb;
+                            return new StringBuilder(sr.ReadToEnd());
                         }
                     }
                 }
@@ -102,8 +101,8 @@ namespace SOLRIFEN.Dataness.Templates.CSharp
                 {
                     // The file name without its extension must match a Template member name, other
                     // files are skipped. The subfolder name is not part of the key.
-                    if (Enum.TryParse<Template>(file.Name.Replace(file.Extension, string.Empty), out Template templateType))
-                        _templates.Add(templateType, File.ReadAllText(file.FullName));
+                    if (Enum.TryParse<Template>(file.Name.Replace(file.Extension, string.Empty), out Template template))
+                        _templates.Add(template, File.ReadAllText(file.FullName));
                 }
             }
         }

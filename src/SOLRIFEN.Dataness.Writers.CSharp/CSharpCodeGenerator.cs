@@ -32,8 +32,7 @@ namespace SOLRIFEN.Dataness.Writers.CSharp
         /// </summary>
         public string FormatNamespace(params string[] parts)
         {
-            CSharpNamespace csharpNamespace = new CSharpNamespace("");
-            return csharpNamespace.Append(parts).ToString();
+            return new CSharpNamespace("").Append(parts).ToString();
         }
 
         /// <summary>

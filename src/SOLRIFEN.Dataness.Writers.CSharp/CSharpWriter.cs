@@ -84,8 +84,7 @@ namespace SOLRIFEN.Dataness.Writers.CSharp
 
         public string GetPathFromNamespace(string entityNamespace)
         {
-            CSharpNamespace csharpNamespace = new CSharpNamespace(entityNamespace);
-            return csharpNamespace.ToPath();
+            return new CSharpNamespace(entityNamespace).ToPath();
         }
     }
 }

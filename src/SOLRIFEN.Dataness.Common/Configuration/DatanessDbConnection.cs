@@ -19,8 +19,7 @@ public class DatanessDbConnection
 
         ConnectionString = cs.Value;
 
-        var ct = elm.Attributes["type"];
-        ConnectionType = ct?.Value;
+        ConnectionType = elm.Attributes["type"]?.Value;
 
         var db = elm.Attributes["database"];
         if (db is null)

@@ -56,7 +56,7 @@ namespace SOLRIFEN.Dataness.Readers.Xml.Files
             var dbSettings = entity["db"];
             if (dbSettings != null)
             {
-                SetDBSettings(dbSettings);
+                SetDbSettings(dbSettings);
             }
 
             var columns = entity["columns"];
@@ -65,10 +65,10 @@ namespace SOLRIFEN.Dataness.Readers.Xml.Files
                 ProcessColumns(columns);
             }
 
-            var usess = entity["uses"];
-            if (usess != null)
+            var uses = entity["uses"];
+            if (uses != null)
             {
-                ProcessUses(usess);
+                ProcessUses(uses);
             }
 
             var validation = entity["validation"];
@@ -100,17 +100,17 @@ namespace SOLRIFEN.Dataness.Readers.Xml.Files
             }
         }
 
-        private void ProcessUses(XmlElement usees)
+        private void ProcessUses(XmlElement uses)
         {
-            foreach (XmlElement use in usees)
+            foreach (XmlElement use in uses)
             {
                 var name = use.GetAttribute("name");
                 if (!string.IsNullOrEmpty(name))
                 {
-                    var entities = use.GetAttribute("in");
+                    var typeNames = use.GetAttribute("in");
                     // "all" expands to every EntityType name; otherwise types are separated by
                     // '|', e.g. "A|B" gives two entries.
-                    var types = entities.ToLower() == "all" ? Enum.GetNames(typeof(EntityType)) : entities.Split('|');
+                    var types = typeNames.ToLower() == "all" ? Enum.GetNames(typeof(EntityType)) : typeNames.Split('|');
                     // Split never returns an empty array, so this only fires if EntityType has no
                     // members.
                     if (types.Length == 0)
@@ -176,9 +176,9 @@ namespace SOLRIFEN.Dataness.Readers.Xml.Files
             }
         }
 
-        private void SetDBSettings(XmlElement property)
+        private void SetDbSettings(XmlElement db)
         {
-            DbSettings = new EntityDbSettings(property);
+            DbSettings = new EntityDbSettings(db);
         }
 
         private void ProcessAttributes(XmlElement entity)

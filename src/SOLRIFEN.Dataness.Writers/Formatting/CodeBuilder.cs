@@ -33,24 +33,24 @@ namespace SOLRIFEN.Dataness.Writers.Formatting
 
         public CodeBuilder AppendLine(string value)
         {
-            var insertExtraEmptyLine = false;
+            var closeScopeOnOwnLine = false;
             // Existing indentation is dropped, since it is recomputed from the current depth.
-            var line = value.Trim().TrimStart('\t').TrimStart(' ');
+            var line = value.Trim();
 
             // A line that starts with a closing brace is dedented before it is written.
-            if (line.Equals("}") || line.StartsWith('}'))
+            if (line.StartsWith('}'))
             {
                 this._scopesStarted--;
             }
-            else if (line.EndsWith('}') && line.Length > 0 && !HasEqualScopeStartAndEnd(line))
+            else if (line.EndsWith('}') && !HasEqualScopeStartAndEnd(line))
             {
                 line = line.TrimEnd('}');
-                insertExtraEmptyLine = true;
+                closeScopeOnOwnLine = true;
             }
 
             this.AppendLineToCode(this.GetIndentation() + line);
 
-            if (insertExtraEmptyLine)
+            if (closeScopeOnOwnLine)
             {
                 this._scopesStarted--;
                 this.AppendLineToCode(this.GetIndentation() + "}");

@@ -16,21 +16,21 @@ namespace SOLRIFEN.Dataness.Readers.Xml.Files.Properties
         public string Connection { get; private set; }
         public string? View { get; private set; }
 
-        private void ProcessAttributes(XmlElement entity)
+        private void ProcessAttributes(XmlElement db)
         {
-            if (entity.HasAttribute("table"))
+            if (db.HasAttribute("table"))
             {
-                Table = entity.GetAttribute("table");
+                Table = db.GetAttribute("table");
             }
 
-            if (entity.HasAttribute("view"))
+            if (db.HasAttribute("view"))
             {
-                View = entity.GetAttribute("view");
+                View = db.GetAttribute("view");
             }
 
-            if (entity.HasAttribute("connection"))
+            if (db.HasAttribute("connection"))
             {
-                Connection = entity.GetAttribute("connection");
+                Connection = db.GetAttribute("connection");
             }
             else
             {

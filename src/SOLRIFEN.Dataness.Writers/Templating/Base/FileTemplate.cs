@@ -33,26 +33,25 @@ namespace SOLRIFEN.Dataness.Writers.Templating.Base
 
         public abstract IEnumerable<OutputFile> Generate(ICodeWriter writer, ICodeGenerator codeGenerator, IPathResolver pathResolver);
 
-        protected OutputFile GenerateOutputFile(string clsName, CodeBuilder fileContent, 
+        protected OutputFile GenerateOutputFile(string className, CodeBuilder fileContent, 
             string relativePath, bool overrideExisting, ApplicationLayer layer )
         {
-            return new OutputFile(clsName, relativePath, fileContent, overrideExisting, layer);
+            return new OutputFile(className, relativePath, fileContent, overrideExisting, layer);
         }
 
         private string? LoadTemplateForProcessor(Template template)
         {
-            var tmpl = DatanessTemplates.GetTemplate(template);
-            return this._templateContentProvider.LoadForTemplate(tmpl).ToString();
+            return this._templateContentProvider.LoadForTemplate(DatanessTemplates.GetTemplate(template)).ToString();
         }
 
-        protected CodeBuilder GetTemplateContent(Template name)
+        protected CodeBuilder GetTemplateContent(Template template)
         {
-            return GetTemplateContent(name, this);
+            return GetTemplateContent(template, this);
         }
 
-        protected CodeBuilder GetTemplateContent(Template name, ITemplateValueProvider<Template> valueProvider)
+        protected CodeBuilder GetTemplateContent(Template template, ITemplateValueProvider<Template> valueProvider)
         {
-            return new CodeBuilder(this._templateProcessor.GetProcessedTemplate(name, valueProvider));
+            return new CodeBuilder(this._templateProcessor.GetProcessedTemplate(template, valueProvider));
         }
 
         /// <summary>

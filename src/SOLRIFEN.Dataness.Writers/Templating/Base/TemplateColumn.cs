@@ -12,7 +12,7 @@ namespace SOLRIFEN.Dataness.Writers.Templating.Base
     /// </summary>
     public class TemplateColumn
     {
-        private string? _businessLogicName;
+        private string? _businessLogicTypeName;
 
         public string ColumnName { get; }
 
@@ -40,7 +40,7 @@ namespace SOLRIFEN.Dataness.Writers.Templating.Base
         /// <summary>
         /// Uses the override type when one is configured, otherwise the data-access type.
         /// </summary>
-        public string? BusinessLogicTypeName => _businessLogicName ?? DataAccessTypeName;
+        public string? BusinessLogicTypeName => _businessLogicTypeName ?? DataAccessTypeName;
 
         public string? Modifier { get; }
 
@@ -61,37 +61,37 @@ namespace SOLRIFEN.Dataness.Writers.Templating.Base
         public string? SaltColumnName { get; }
 
         internal TemplateColumn(
-            IDbColumn db, 
+            IDbColumn dbColumn, 
             EntityColumn? columnOverride,
             IDataTypeCollectionProvider dataTypeCollectionProvider,
             IColumnNameFormatter? columnNameFormatter)
         {
-            var dollection = dataTypeCollectionProvider.GetDataTypes();
+            var dataTypes = dataTypeCollectionProvider.GetDataTypes();
 
-            this.ColumnName = db.Name;
+            this.ColumnName = dbColumn.Name;
             // Throws for a column whose SQL type has no mapping, which stops generation of that
             // entity.
-            this.DataType = dollection.GetForSqlType(db.DataType) ?? throw new Exception("Unhandled datatype: " + db.DataType);
-            this.MaxLength = db.MaxLength;
-            this.IsPrimaryKey = db.IsPrimaryKey;
+            this.DataType = dataTypes.GetForSqlType(dbColumn.DataType) ?? throw new Exception("Unhandled datatype: " + dbColumn.DataType);
+            this.MaxLength = dbColumn.MaxLength;
+            this.IsPrimaryKey = dbColumn.IsPrimaryKey;
             // A configured nullability overrides the database value, and that result also controls
             // the nullable type names below.
-            this.IsNullable = (columnOverride?.IsNullable).GetValueOrDefault(db.IsNullable);
-            this.DefaultValue = db.DefaultValue;
+            this.IsNullable = (columnOverride?.IsNullable).GetValueOrDefault(dbColumn.IsNullable);
+            this.DefaultValue = dbColumn.DefaultValue;
 
             if (!string.IsNullOrWhiteSpace(columnOverride?.Type))
             {
                 // A known template type uses its mapped name, any other name is kept literally; both
                 // are made nullable when the column is nullable.
-                var typeOverride = dollection.GetForTemplateType(columnOverride.Type);
+                var typeOverride = dataTypes.GetForTemplateType(columnOverride.Type);
 
                 if (typeOverride != null)
                 {
-                    this._businessLogicName = this.IsNullable ? typeOverride.NullableName : typeOverride.Name;
+                    this._businessLogicTypeName = this.IsNullable ? typeOverride.NullableName : typeOverride.Name;
                 }
                 else
                 {
-                    this._businessLogicName = this.IsNullable ?
+                    this._businessLogicTypeName = this.IsNullable ?
                         dataTypeCollectionProvider.FormatNullableTypeName(columnOverride.Type) :
                         columnOverride.Type;
                 }

@@ -25,14 +25,14 @@ public class TemplateColumnCollection : IReadOnlyCollection<TemplateColumn>
     }
 
     protected void ProcessColumns(
-        IDataTypeCollectionProvider dateTypeCollectionProvider,
+        IDataTypeCollectionProvider dataTypeCollectionProvider,
         IEnumerable<IDbColumn> dbColumns,
         IDictionary<string, EntityColumn> entityColumns,
         IColumnNameFormatter? columnNameFormatter)
     {
         foreach (var dbColumn in dbColumns)
         {
-            var col = this.GetColumnWithOverride(dateTypeCollectionProvider, dbColumn, entityColumns, columnNameFormatter);
+            var col = this.GetColumnWithOverride(dataTypeCollectionProvider, dbColumn, entityColumns, columnNameFormatter);
             if (col != null)
             {
                 this._columns.Add(col);
@@ -41,7 +41,7 @@ public class TemplateColumnCollection : IReadOnlyCollection<TemplateColumn>
     }
 
     TemplateColumn? GetColumnWithOverride(
-        IDataTypeCollectionProvider dataTypeMapper,
+        IDataTypeCollectionProvider dataTypeCollectionProvider,
         IDbColumn dbColumn,
         IDictionary<string, EntityColumn> entityColumns,
         IColumnNameFormatter? columnNameFormatter)
@@ -57,12 +57,12 @@ public class TemplateColumnCollection : IReadOnlyCollection<TemplateColumn>
             }
             else
             {
-                return new TemplateColumn(dbColumn, cfgColumn, dataTypeMapper, columnNameFormatter);
+                return new TemplateColumn(dbColumn, cfgColumn, dataTypeCollectionProvider, columnNameFormatter);
             }
         }
         else
         {
-            return new TemplateColumn(dbColumn, null, dataTypeMapper, columnNameFormatter);
+            return new TemplateColumn(dbColumn, null, dataTypeCollectionProvider, columnNameFormatter);
         }
     }
 

@@ -58,7 +58,7 @@ namespace SOLRIFEN.Dataness.Writers.Templating.BusinessLogic
 		}
 
 		/// <summary>
-		/// The GetBaseClassReferences.
+		/// The GetBaseEntityClassReferences.
 		/// </summary>
 		/// <param name="nsp">
 		/// The nsp.
@@ -76,7 +76,7 @@ namespace SOLRIFEN.Dataness.Writers.Templating.BusinessLogic
 		}
 
 		/// <summary>
-		/// The GetClassReferences.
+		/// The GetEntityClassReferences.
 		/// </summary>
 		/// <param name="nsp">
 		/// The nsp.
@@ -94,7 +94,7 @@ namespace SOLRIFEN.Dataness.Writers.Templating.BusinessLogic
 		}
 
 		/// <summary>
-		/// The GetValueForVariable.
+		/// The GetTemplateVariableValue.
 		/// </summary>
 		/// <param name="template">
 		/// The template.

@@ -58,7 +58,7 @@ namespace SOLRIFEN.Dataness.Writers.Templating.BusinessLogic
 		protected override Template ClassTemplate => Template.BL_EntityItemCollection;
 
 		/// <summary>
-		/// The GetBaseClassReferences.
+		/// The GetBaseEntityClassReferences.
 		/// </summary>
 		/// <param name="nsp">
 		/// The nsp.
@@ -75,7 +75,7 @@ namespace SOLRIFEN.Dataness.Writers.Templating.BusinessLogic
 		}
 
 		/// <summary>
-		/// The GetClassReferences.
+		/// The GetEntityClassReferences.
 		/// </summary>
 		/// <param name="nsp">
 		/// The nsp.
@@ -92,7 +92,7 @@ namespace SOLRIFEN.Dataness.Writers.Templating.BusinessLogic
 		}
 
 		/// <summary>
-		/// The GetValueForVariable.
+		/// The GetTemplateVariableValue.
 		/// </summary>
 		/// <param name="template">
 		/// The template.

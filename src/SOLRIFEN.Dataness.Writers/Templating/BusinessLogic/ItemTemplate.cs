@@ -63,7 +63,7 @@ namespace SOLRIFEN.Dataness.Writers.Templating.BusinessLogic
 		protected override Template ClassTemplate => Template.BL_EntityItem;
 
 		/// <summary>
-		/// The GetBaseClassReferences.
+		/// The GetBaseEntityClassReferences.
 		/// </summary>
 		/// <param name="nsp">
 		/// The nsp.
@@ -85,7 +85,7 @@ namespace SOLRIFEN.Dataness.Writers.Templating.BusinessLogic
 		}
 
 		/// <summary>
-		/// The GetClassReferences.
+		/// The GetEntityClassReferences.
 		/// </summary>
 		/// <param name="nsp">
 		/// The nsp.

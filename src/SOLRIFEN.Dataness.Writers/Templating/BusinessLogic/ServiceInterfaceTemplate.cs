@@ -61,8 +61,7 @@ public class ServiceInterfaceTemplate : EntityFileTemplate
         switch (key)
         {
             case "METHODS":
-                StringBuilder data = GetBaseEntityMethods();
-                return data.ToString();
+                return GetBaseEntityMethods().ToString();
             default:
                 return null;
         }

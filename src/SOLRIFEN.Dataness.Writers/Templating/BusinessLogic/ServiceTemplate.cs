@@ -183,7 +183,7 @@ public class ServiceTemplate : EntityFileTemplate
     /// "BL_BaseEntityService_ValueLoadAbstractListMethod". Each combination needs its own entry in
     /// the enum.
     /// </summary>
-    private SOLRIFEN.Dataness.Templates.Template GetMethodTemplate(EntityMethod method)
+    private Template GetMethodTemplate(EntityMethod method)
     {
         const string format = "BL_BaseEntityService_{0}Load{1}{2}Method";
         string returnType = method.ValueType != null ? "Value" : "Data";
@@ -191,12 +191,12 @@ public class ServiceTemplate : EntityFileTemplate
         string multiResult = method.ReturnType == Readers.Xml.Enums.MethodReturnType.List ? "List" : string.Empty;
         string templateName = string.Format(format, returnType, implementation, multiResult);
 
-        if (!Enum.TryParse(templateName, out SOLRIFEN.Dataness.Templates.Template result))
+        if (!Enum.TryParse(templateName, out Template result))
             throw new ArgumentException($"Unable to locate template for method: {method.Name}");
         
         return result;
     }
-    private SOLRIFEN.Dataness.Templates.Template GetCacheMethodTemplate(EntityMethod method)
+    private Template GetCacheMethodTemplate(EntityMethod method)
     {
         const string format = "BL_BaseEntityService_Cached{0}Load{1}{2}Method";
         // The cached variant uses "Item" in place of "Data" when there is no ValueType, the same
@@ -206,18 +206,17 @@ public class ServiceTemplate : EntityFileTemplate
         string multiResult = method.ReturnType == Readers.Xml.Enums.MethodReturnType.List ? "List" : string.Empty;
         string templateName = string.Format(format, returnType, implementation, multiResult);
 
-        if (!Enum.TryParse(templateName, out SOLRIFEN.Dataness.Templates.Template result))
+        if (!Enum.TryParse(templateName, out Template result))
             throw new ArgumentException($"Unable to locate template for method: {method.Name}");
 
         return result;
     }
-    protected override object? GetTemplateVariableValue(SOLRIFEN.Dataness.Templates.Template template, string key)
+    protected override object? GetTemplateVariableValue(Template template, string key)
     {
         switch (key)
         {
             case "METHODS":
-                StringBuilder data = GetBaseEntityMethods();
-                return data.ToString();
+                return GetBaseEntityMethods().ToString();
             case "PARTIAL_CRUD":
                 return GetCrudPartial();
             case "PARTIAL_EVENTS":

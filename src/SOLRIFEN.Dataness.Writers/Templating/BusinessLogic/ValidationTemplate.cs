@@ -84,11 +84,11 @@ public class ValidationTemplate : EntityFileTemplate
 
             // "required" is added only for non-nullable string columns without a default value,
             // because the database can supply a value when a default exists.
-            if (!column.IsNullable && column.DefaultValue == null && !validators.Any(r => r.Column == column.ColumnName && r.Type == "required"))
-                validators.Add(new EntityValidationRule("required", column.ColumnName));
+            if (!column.IsNullable && column.DefaultValue == null && !validators.Any(r => r.Column == column.ColumnName && r.Type == EntityValidationRule.TYPE_REQUIRED))
+                validators.Add(new EntityValidationRule(EntityValidationRule.TYPE_REQUIRED, column.ColumnName));
 
-            if (column.MaxLength.HasValue && !validators.Any(r => r.Column == column.ColumnName && r.Type == "maxlength"))
-                validators.Add(new EntityValidationRule("maxlength", column.ColumnName, column.MaxLength.ToString()));
+            if (column.MaxLength.HasValue && !validators.Any(r => r.Column == column.ColumnName && r.Type == EntityValidationRule.TYPE_MAXLENGTH))
+                validators.Add(new EntityValidationRule(EntityValidationRule.TYPE_MAXLENGTH, column.ColumnName, column.MaxLength.ToString()));
         }
 
         return validators;
@@ -103,11 +103,11 @@ public class ValidationTemplate : EntityFileTemplate
         if (string.IsNullOrWhiteSpace(value))
             return string.Empty;
 
-        bool isNumeric = long.TryParse(value, out long n);
+        bool isNumeric = long.TryParse(value, out _);
 
-        if (isNumeric && type != "regex")
+        if (isNumeric && type != EntityValidationRule.TYPE_REGEX)
             return value;
-        else if (type == "regex" && value.Contains('\\'))
+        else if (type == EntityValidationRule.TYPE_REGEX && value.Contains('\\'))
             return "@\"" + value + "\"";
         else
             return "\"" + value + "\"";
@@ -119,9 +119,9 @@ public class ValidationTemplate : EntityFileTemplate
     {
         return type switch
         {
-            "required" => "RequiredValidationRule",
-            "maxlength" => "MaxLengthValidationRule",
-            "regex" => "RegexValidationRule",
+            EntityValidationRule.TYPE_REQUIRED => "RequiredValidationRule",
+            EntityValidationRule.TYPE_MAXLENGTH => "MaxLengthValidationRule",
+            EntityValidationRule.TYPE_REGEX => "RegexValidationRule",
             _ => throw new Exception("Unhandled validation type: " + type),
         };
     }

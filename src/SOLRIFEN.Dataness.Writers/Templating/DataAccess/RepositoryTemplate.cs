@@ -34,12 +34,12 @@ public class RepositoryTemplate : EntityFileTemplate
     /// Views get no built-in load, insert, update, delete or save methods, so each placeholder
     /// renders empty.
     /// </summary>
-    private string GetBuildInMethod(Template method)
+    private string GetBuiltInMethod(Template template)
     {
         if(Entity.DbSettings?.IsView == true)
             return string.Empty;
 
-        return GetTemplateContent(method).ToString();
+        return GetTemplateContent(template).ToString();
     }
 
     protected override IEnumerable<string> GetBaseEntityClassReferences(INamespaceProvider nsp)
@@ -159,8 +159,6 @@ public class RepositoryTemplate : EntityFileTemplate
         }
         if(result == null)
             throw new ArgumentException("Unhandled MethodReturnType: " + method.ReturnType.ToString());
-        if(result == null)
-            throw new Exception("Invalid return type for " + method.Name);
 
         return result.Value;
     }
@@ -183,15 +181,15 @@ public class RepositoryTemplate : EntityFileTemplate
             case "METHODS":
                 return GetBaseClassMethods().ToString();
             case "METHOD_LOADSINGLE":
-                return GetBuildInMethod(Template.DA_BaseEntityRepository_LoadSingle);
+                return GetBuiltInMethod(Template.DA_BaseEntityRepository_LoadSingle);
             case "METHOD_INSERT":
-                return GetBuildInMethod(Template.DA_BaseEntityRepository_Insert);
+                return GetBuiltInMethod(Template.DA_BaseEntityRepository_Insert);
             case "METHOD_UPDATE":
-                return GetBuildInMethod(Template.DA_BaseEntityRepository_Update);
+                return GetBuiltInMethod(Template.DA_BaseEntityRepository_Update);
             case "METHOD_DELETE":
-                return GetBuildInMethod(Template.DA_BaseEntityRepository_Delete);
+                return GetBuiltInMethod(Template.DA_BaseEntityRepository_Delete);
             case "METHOD_SAVEMODEL":
-                return GetBuildInMethod(Template.DA_BaseEntityRepository_SaveModel);
+                return GetBuiltInMethod(Template.DA_BaseEntityRepository_SaveModel);
             case "LOADSINGLE_QUERY":
                 return GetItemLoadQuery();
             case "INSERT_QUERY":

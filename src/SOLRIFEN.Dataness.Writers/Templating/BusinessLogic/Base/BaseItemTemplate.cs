@@ -14,10 +14,10 @@ public class BaseItemTemplate : DatanessBaseTemplate
     {
         // Kept apart from the base namespace so INCLUDES can point at the data-access layer rather
         // than this one.
-        this.DataAccessNameSpace = daNamespace;
+        this.DataAccessNamespace = daNamespace;
     }
 
-    public string DataAccessNameSpace { get; }
+    public string DataAccessNamespace { get; }
 
     protected override Template Template => Template.BL_BaseItem;
     protected override string ClassName => "BaseItem";
@@ -28,7 +28,7 @@ public class BaseItemTemplate : DatanessBaseTemplate
         // The data-access base namespace is always suffixed with ".Base", matching the suffix
         // DatanessBaseTemplate applies to its own namespace.
         if (key == "INCLUDES")
-            return DatanessTemplates.GetNamespaceReference(this.ContentProvider, this.DataAccessNameSpace + ".Base").ToString();
+            return DatanessTemplates.GetNamespaceReference(this.ContentProvider, this.DataAccessNamespace + ".Base").ToString();
 
         return null;
     }
