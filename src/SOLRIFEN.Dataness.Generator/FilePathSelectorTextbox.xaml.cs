@@ -40,17 +40,16 @@ public partial class FilePathSelectorTextbox : UserControl
         // picker instead.
         if (this.SelectionType == SelectorType.Folder)
         {
-            FolderBrowserDialog folder = new FolderBrowserDialog();
-            DialogResult result = folder.ShowDialog();
+            FolderBrowserDialog folderDialog = new FolderBrowserDialog();
             // Cancelling the picker leaves SelectedPath unchanged.
-            if (result == DialogResult.OK)
+            if (folderDialog.ShowDialog() == DialogResult.OK)
             {
-                this.SelectedPath = folder.SelectedPath;
+                this.SelectedPath = folderDialog.SelectedPath;
             }
         }
         else
         {
-            OpenFileDialog file = new OpenFileDialog()
+            OpenFileDialog fileDialog = new OpenFileDialog()
             {
                 CheckFileExists = true,
                 CheckPathExists = true
@@ -59,14 +58,14 @@ public partial class FilePathSelectorTextbox : UserControl
             // A blank FileFilter is not assigned, so the dialog keeps its default filter.
             if (!string.IsNullOrWhiteSpace(this.FileFilter))
             {
-                file.Filter = this.FileFilter;
+                fileDialog.Filter = this.FileFilter;
             }
 
             // ShowDialog returns bool?. A null or false result counts as cancel and keeps the
             // current path.
-            if (file.ShowDialog().GetValueOrDefault())
+            if (fileDialog.ShowDialog().GetValueOrDefault())
             {
-                this.SelectedPath = file.FileName;
+                this.SelectedPath = fileDialog.FileName;
             }
         }
     }

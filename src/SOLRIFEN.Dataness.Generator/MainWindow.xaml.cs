@@ -106,19 +106,17 @@ public partial class MainWindow : Window
             {
                 pd.PrepareForGeneratorOutput();
 
-                SOLRIFEN.Dataness.Generator.Implementation.ColumnFormatter? formatter = GetColumnFormatter(project.Casing);
-
                 IDbSchemaReader reader = GetDbSchemaReader(project.DatabaseEngine);
 
                 // The list is materialised once, so the count check and the worker thread see the
                 // same selection.
-                var liste = pd.SelectedTemplates.ToList();
-                if (liste.Count > 0)
+                var selectedFiles = pd.SelectedTemplates.ToList();
+                if (selectedFiles.Count > 0)
                 {
                     // IsBackground lets the app exit without waiting for a generation that is
                     // still running. The UI thread stays free while it runs.
                     Thread th = new Thread(new ParameterizedThreadStart(ExecuteGenerator)) { IsBackground = true };
-                    th.Start(new ExecuteGeneratorArgument(project, liste));
+                    th.Start(new ExecuteGeneratorArgument(project, selectedFiles));
                 }
                 else
                     MessageBox.Show("Please select at least one template file to generate", "Generator error", MessageBoxButton.OK, MessageBoxImage.Error);
@@ -203,7 +201,7 @@ public partial class MainWindow : Window
     /// <summary>
     /// Null and Unchanged both mean no casing conversion, and no formatter is created.
     /// </summary>
-    private ColumnFormatter? GetColumnFormatter(SOLRIFEN.Utils.CasingStyleConverter.Casing? casing)
+    private ColumnFormatter? GetColumnFormatter(CasingStyleConverter.Casing? casing)
     {
         if (casing != null && casing != CasingStyleConverter.Casing.Unchanged)
             return new ColumnFormatter(casing.Value);
@@ -214,11 +212,11 @@ public partial class MainWindow : Window
     /// Only MsSql and MySql are handled, and null or any other value throws. Keep this in step with
     /// GetDataTypeCollectionProvider.
     /// </summary>
-    private IDbSchemaReader GetDbSchemaReader(DatabaseEngine? db)
+    private IDbSchemaReader GetDbSchemaReader(DatabaseEngine? engine)
     {
-        if (db != null)
+        if (engine != null)
         {
-            switch (db)
+            switch (engine)
             {
                 case DatabaseEngine.MsSql:
                     return new MsSqlDbSchemaReader();
@@ -229,11 +227,11 @@ public partial class MainWindow : Window
         throw new InvalidOperationException("Unknown database engine");
     }
 
-    private Dataness.DataTypes.IDataTypeCollectionProvider GetDataTypeCollectionProvider(DatabaseEngine? db)
+    private Dataness.DataTypes.IDataTypeCollectionProvider GetDataTypeCollectionProvider(DatabaseEngine? engine)
     {
-        if (db != null)
+        if (engine != null)
         {
-            switch (db)
+            switch (engine)
             {
                 case DatabaseEngine.MsSql:
                     return new Dataness.Templates.CSharp.MsSql.MsSqlDataTypeMappingProvider();
@@ -247,9 +245,9 @@ public partial class MainWindow : Window
     /// <summary>
     /// The whole project is saved each time an option in its tab changes.
     /// </summary>
-    private void Content_OnOptionsChanged(ProjectItem obj)
+    private void Content_OnOptionsChanged(ProjectItem project)
     {
-        ProjectStorageService.StoreProject(obj);
+        ProjectStorageService.StoreProject(project);
     }
 
     private void ReloadTabs()
@@ -323,8 +321,7 @@ public partial class MainWindow : Window
 
     private void miCreateProject_Click(object sender, RoutedEventArgs e)
     {
-        var index = tcProjects.Items.IndexOf(tabAddProject);
-        tcProjects.SelectedIndex = index;
+        tcProjects.SelectedIndex = tcProjects.Items.IndexOf(tabAddProject);
     }
 
     private void miLoadProject_Click(object sender, RoutedEventArgs e)

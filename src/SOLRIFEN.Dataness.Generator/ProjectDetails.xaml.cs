@@ -159,7 +159,7 @@ namespace SOLRIFEN.Dataness.Generator
                 if (cbCasing.SelectedValue is Casing newValue)
                 {
                     Project.Casing = newValue;
-                    SaveProject();
+                    RaiseOptionsChanged();
                 }
             }
         }
@@ -171,7 +171,7 @@ namespace SOLRIFEN.Dataness.Generator
                 if (cbDbReader.SelectedValue is DatabaseEngine newValue)
                 {
                     Project.DatabaseEngine = newValue;
-                    SaveProject();
+                    RaiseOptionsChanged();
                 }
             }
         }
@@ -180,7 +180,7 @@ namespace SOLRIFEN.Dataness.Generator
         /// Persisting is left to the OnOptionsChanged subscriber; this control only reports the
         /// change.
         /// </summary>
-        private void SaveProject()
+        private void RaiseOptionsChanged()
         {
             if (Project is not null)
             {
@@ -214,7 +214,7 @@ namespace SOLRIFEN.Dataness.Generator
         /// Wired to each check box's Click event, so every click sends all three flags together; an
         /// indeterminate state is sent as false.
         /// </summary>
-        private void ProjectSettings_Checked(object sender, RoutedEventArgs e)
+        private void ProjectSettings_Click(object sender, RoutedEventArgs e)
         {
             if (Project is not null)
             {

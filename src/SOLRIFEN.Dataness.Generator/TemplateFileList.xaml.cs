@@ -67,13 +67,13 @@ namespace SOLRIFEN.Dataness.Generator
         /// </summary>
         public IEnumerable<FileInfo> GetSelectedFiles()
         {
-            foreach (CheckBox? cb in spFiles.Children)
+            foreach (CheckBox cb in spFiles.Children)
             {
-                if (cb.Tag is not null && cb.Tag.GetType() == typeof(FileInfo))
+                if (cb.Tag is FileInfo file)
                 {
                     if (cb.IsChecked == true)
                     {
-                        yield return (FileInfo)cb.Tag;
+                        yield return file;
                     }
                 }
             }

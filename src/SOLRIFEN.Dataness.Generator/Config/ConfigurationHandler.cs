@@ -132,7 +132,7 @@ internal class ConfigurationHandler
         var xsi = XNamespace.Get("http://www.w3.org/2001/XMLSchema-instance");
         // The schemaLocation value is held as an XNamespace, so it is written as the attribute's
         // plain text: a namespace followed by its schema location.
-        var xs = XNamespace.Get("Dataness.cfg http://schema.example/Config.xsd");
+        var schemaLocation = XNamespace.Get("Dataness.cfg http://schema.example/Config.xsd");
 
         var xmlDoc =
             new XDocument(new XDeclaration("1.0", "utf-8", null));
@@ -143,7 +143,7 @@ internal class ConfigurationHandler
         // UpdateProjectSettings later reads back with GetDefaultNamespace.
         var root = new XElement(configNs + "config",
             new XAttribute(XNamespace.Xmlns + "xsi", xsi),
-            new XAttribute(xsi + "schemaLocation", xs));
+            new XAttribute(xsi + "schemaLocation", schemaLocation));
 
         root.Add(new XElement(configNs + "db",
             new XAttribute("connectionstring", connectionString),

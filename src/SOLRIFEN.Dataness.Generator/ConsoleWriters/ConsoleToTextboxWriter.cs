@@ -44,7 +44,7 @@ internal class ConsoleToTextboxWriter : TextWriter
 	{
 		// Dispatcher.Invoke blocks the writing thread until the UI thread has appended the text,
 		// so console output from a worker thread reaches the TextBox in order.
-		output.Dispatcher.Invoke((Action)delegate
+		output.Dispatcher.Invoke(() =>
 		{
 			output.Text += value;
 			output.ScrollToEnd();

@@ -37,7 +37,7 @@ namespace SOLRIFEN.Dataness.Generator.ProjectStorage
                 var files = projectStoragePath.GetFiles("*.dprj", SearchOption.TopDirectoryOnly);
                 foreach (var file in files)
                 {
-                    var project = Readfile(file);
+                    var project = ReadFile(file);
                     if (project != null)
                     {
                         projects.Add(project);
@@ -79,7 +79,7 @@ namespace SOLRIFEN.Dataness.Generator.ProjectStorage
             return name;
         }
 
-        private static ProjectItem? Readfile(FileInfo file)
+        private static ProjectItem? ReadFile(FileInfo file)
         {
             // Monitor locks are re-entrant, so this works when called from GetProjects while the
             // lock is already held.
@@ -117,10 +117,10 @@ namespace SOLRIFEN.Dataness.Generator.ProjectStorage
                     var serializer = new DataContractJsonSerializer(item.GetType());
                     serializer.WriteObject(ms, item);
 
-                    byte[] json = ms.ToArray();
-                    string jsonString = Encoding.UTF8.GetString(json, 0, json.Length);
+                    byte[] jsonBytes = ms.ToArray();
+                    string json = Encoding.UTF8.GetString(jsonBytes, 0, jsonBytes.Length);
 
-                    File.WriteAllText(Path.Combine(ClientSettings.ClientProjectsStoragePath.FullName, item.FileName), jsonString);
+                    File.WriteAllText(Path.Combine(ClientSettings.ClientProjectsStoragePath.FullName, item.FileName), json);
                 }
             }
         }

@@ -19,10 +19,9 @@ namespace SOLRIFEN.Dataness.Generator.Templates
             XNamespace daneSchema = XNamespace.Get($"dataness.dane {GetSchemaLocation(project.DatabaseEngine)}");
 
             XDocument document = new XDocument(
-                new XDeclaration("1.0", "utf-8", null),
-                []);
+                new XDeclaration("1.0", "utf-8", null));
 
-            XNamespace ns = (XNamespace)"dataness.dane";
+            XNamespace ns = "dataness.dane";
             XElement entities = new XElement(ns + "entities",
                 new XAttribute("namespace", generatedNamespace),
                 new XAttribute(XNamespace.Xmlns + "xsi", xsi),
